@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using System.Xml;
+using System.Xml.Serialization;
+
+namespace SharpBoy
+{
+    static class ClassIO
+    {
+        /// <summary>
+        /// Serializes and exports an object to file
+        /// </summary>
+        /// <param name="Object"></param>
+        /// <param name="Filename"></param>
+        public static void Export<T>(T Object, String Filename)
+        {
+            // Only IOExceptions are caught, and they are logged to the console. Serializer or
+            // access errors still reach the caller.
+            try
+            {
+                // Create serializer
+                XmlSerializer Serializer = new XmlSerializer(Object.GetType());
+                
+                // Serialize to file
+                StreamWriter Stream = new StreamWriter(Filename);
+                Serializer.Serialize(Stream, Object);
+                Stream.Close();
+            }
+            catch (IOException e)
+            {
+                Console.WriteLine(e.TargetSite);
+            }
+        }
+
+        /// <summary>
+        /// Deserializes an object from a file
+        /// </summary>
+        /// <param name="Filename"></param>
+        public static T Import<T>(String Filename)
+        {
+            // Create serializer
+            XmlSerializer Serializer = new XmlSerializer(typeof(T));
+
+            // Deserialize from file
+            using (StreamReader Stream = new StreamReader(Filename))
+            using (XmlReader Reader = XmlReader.Create(Stream, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }))
+            {
+                // DTD processing is ignored and no resolver is set, so external entities are never
+                // fetched.
+                return (T)Serializer.Deserialize(Reader);
+            }
+        }
+    }
+}
