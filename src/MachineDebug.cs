@@ -6,6 +6,18 @@ using SharpBoy.GBMachine;
 
 namespace SharpBoy
 {
+    public class MemViewDefs
+    {
+        public string Text { get; set; }
+        public int Address { get; set; }
+
+        public MemViewDefs(string text, int address)
+        {
+            Text = text;
+            Address = address;
+        }
+    }
+
     public partial class MachineDebug : Form
     {
         Machine ThisMachine;

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using OpenTK;
 using OpenTK.Graphics;
 using OpenTK.Graphics.OpenGL;
-using priteVel;
+using SharpBoy.xdHelpers;
 using System.Reflection;
 using System.Collections.Generic;
 using System.Linq;
@@ -76,7 +76,7 @@ namespace SharpBoy
         {
             ResizeScreen(this.glControl1.Width, this.glControl1.Height);
 			
-            priteVel.OpenGL.Set2DRendering(this.glControl1.Width, this.glControl1.Height, Program.GB.Setup.KeepAspectRatio);
+            xdHelpers.OpenGL.Set2DRendering(this.glControl1.Width, this.glControl1.Height, Program.GB.Setup.KeepAspectRatio);
 			
 			Program.GB.DrawScreen();
 			this.glControl1.Invalidate();

@@ -8,6 +8,13 @@ using System.ComponentModel;
 
 namespace SharpBoy
 {
+	public struct MessagesStruct
+	{
+		public System.DateTime Timestamp;
+		public string Text;
+		public System.Drawing.Color ForeColor;
+	}
+
 	/// <summary>
 	/// Lists Program.Messages, each item prefixed with its HH:mm:ss time.
 	/// </summary>

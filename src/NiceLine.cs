@@ -10,6 +10,10 @@ using System.Drawing.Drawing2D;
 
 namespace SharpBoy
 {
+    public enum LineVerticalAlign { Top, Middle, Bottom }
+    public enum CaptionOrizontalAlign { Left, Center, Right }
+    public enum LineOrientation { Horizontal, Vertical }
+
     /// <summary>
     /// Draws an etched divider: a ControlDark line with a ControlLightLight line one pixel below
     /// it. A non-empty caption leaves a gap in the line and is drawn inside that gap.

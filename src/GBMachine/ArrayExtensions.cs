@@ -79,7 +79,7 @@ namespace SharpBoy.GBMachine
         /// <param name="start">Start Position</param>
         /// <param name="length">Lenght of values</param>
         /// <param name="data">New Array</param>
-        public static void FillPart<T>(this T[] array, int start, int length, T[] data)
+        public static void FillPart<T>(this T[] array, int start, int length, params T[] data)
         {
             // The same range rule as ClearPart applies: nothing is written unless start + length
             // is below the array length.

@@ -57,7 +57,7 @@ namespace SharpBoy.GBMachine
         public LCDC LCDC;
         public Timer Timer;
         public Serial Serial;
-        public IRQ Interrupt;
+        public Interrupt Interrupt;
         public MBC MBC;
         public Graphics Gfx;
         public GBCamera Cam;
@@ -256,7 +256,7 @@ namespace SharpBoy.GBMachine
             LCDC = new LCDC(this);
             Timer = new Timer(this);
             Serial = new Serial(this);
-            Interrupt = new IRQ(this);
+            Interrupt = new Interrupt(this);
             MBC = new MBC(this);
             Gfx = new Graphics(this);
             Cam = new GBCamera(this);
@@ -302,7 +302,7 @@ namespace SharpBoy.GBMachine
             LCDC = new LCDC(this);
             Timer = new Timer(this);
             Serial = new Serial(this);
-            Interrupt = new IRQ(this);
+            Interrupt = new Interrupt(this);
             MBC = new MBC(this);
             Gfx = new Graphics(this);
             Cam = new GBCamera(this);

@@ -2,8 +2,11 @@ using System;
 
 namespace SharpBoy.GBMachine
 {
-    public class IRQ
+    public class Interrupt
     {
+        // Request bits LCDC.cs raises
+        public const byte INT_VBLANK = 1, INT_STAT = 2, INT_JOYPAD = 0x10;
+
         public enum Type : byte
         {
             VBLANK = 1,
@@ -16,11 +19,11 @@ namespace SharpBoy.GBMachine
         private Machine ThisMachine;
         public bool EIDelay;
 
-        public IRQ()
+        public Interrupt()
         {
         }
 
-        public IRQ(Machine NewMachine)
+        public Interrupt(Machine NewMachine)
         {
             ThisMachine = NewMachine;
             EIDelay = false;

@@ -679,7 +679,7 @@ namespace SharpBoy.GBMachine
                                                 {
                                                     if (MBC7Data.WriteEnable == true)
                                                     {
-                                                        RAMBanks[ActiveRAM].ClearPart(0, 512, 0xFF);
+                                                        RAMBanks[ActiveRAM].ClearPart(0, 512, (byte)0xFF);
                                                     }
 
                                                     MBC7Data.State = 5;
@@ -754,7 +754,7 @@ namespace SharpBoy.GBMachine
             // no key held the value drifts back 2 per call and stops exactly at 0x7FF.
             if (ThisMachine.Setup.UseWiimote == false)
             {
-                if (ThisMachine.KeysDown[ThisMachine.Setup.Input.TiltLeft])
+                if (ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.TiltLeft])
                 {
                     MBC7Data.SensorX += 0x03;
 
@@ -771,7 +771,7 @@ namespace SharpBoy.GBMachine
                         MBC7Data.SensorX = 0x809;
                     }
                 }
-                else if (ThisMachine.KeysDown[ThisMachine.Setup.Input.TiltRight])
+                else if (ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.TiltRight])
                 {
                     MBC7Data.SensorX -= 0x03;
 
@@ -804,7 +804,7 @@ namespace SharpBoy.GBMachine
                     }
                 }
 
-                if (ThisMachine.KeysDown[ThisMachine.Setup.Input.TiltUp])
+                if (ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.TiltUp])
                 {
                     MBC7Data.SensorY += 0x03;
 
@@ -818,7 +818,7 @@ namespace SharpBoy.GBMachine
                         MBC7Data.SensorY = 0x809;
                     }
                 }
-                else if (ThisMachine.KeysDown[ThisMachine.Setup.Input.TiltDown])
+                else if (ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.TiltDown])
                 {
                     MBC7Data.SensorY -= 0x03;
 

@@ -7,6 +7,12 @@ namespace SharpBoy.GBMachine
     /// </summary>
     public class Memory
     {
+        // IOHRAM indexes of the registers the display controller uses
+        public const int REG_JOYPAD = 0x00, REG_LCDC = 0x40, REG_STAT = 0x41, REG_LY = 0x44, REG_LYC = 0x45, REG_WINY = 0x4A;
+
+        // STAT bit numbers
+        public enum stat_enable { MATCH_FLAG = 2, ENABLE_HBLANK = 3, ENABLE_VBLANK = 4, ENABLE_OAM = 5, ENABLE_LYC = 6 }
+
         // The machine the memory will use
         private Machine ThisMachine;
 
@@ -41,7 +47,7 @@ namespace SharpBoy.GBMachine
                 WRAM[i] = new Byte[0x1000];
                 // Each 4 KB bank is zeroed first, and the random fill below then overwrites
                 // everything except the banks it does not reach.
-                WRAM[i].ClearPart(0, WRAM[i].Length, 0);
+                WRAM[i].ClearPart(0, WRAM[i].Length, (byte)0);
             }
 
             // Fill work ram and its echo with random values
@@ -62,7 +68,7 @@ namespace SharpBoy.GBMachine
             ActiveWRAM = 1;
 
             // Reset the IO/HRAM
-            IOHRAM.ClearPart(0, IOHRAM.Length, 0);
+            IOHRAM.ClearPart(0, IOHRAM.Length, (byte)0);
             // These are the register values the hardware holds after its boot ROM finishes. IOHRAM
             // is indexed by the low byte of 0xFFxx, so IOHRAM[0x40] backs 0xFF40.
             IOHRAM[0x00] = 0xFF; IOHRAM[0x01] = 0x00;
