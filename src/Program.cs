@@ -10,7 +10,7 @@ namespace SharpBoy
     /// <summary>
     /// The start: one machine, its main window and its debugger, and the loop that runs them.
     /// </summary>
-    static class Program
+    public static class Program
     {
         public static Machine GB;
         public static MainForm MF;
