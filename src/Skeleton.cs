@@ -78,21 +78,6 @@ namespace SharpBoy.GBMachine
         public void DoHDMA() { }
     }
 }
-// ==== ROMHandler
-namespace SharpBoy.GBMachine
-{
-    public class ROMHandler
-    {
-        public struct CartDataStruct { public int MBC; public bool HasRTC, HasRumble; }
-        public byte[] ROMData = new byte[0x8000];
-        public string ROMFilename = "", GameTitle = "";
-        public int SystemType, ROMSize, RAMSize;
-        public CartDataStruct CartData;
-        public bool Loaded;
-        public ROMHandler(Machine M) { }
-        public void Load(string Path) { }
-    }
-}
 // ==== Audio
 namespace SharpBoy.xdPlugins
 {
