@@ -92,19 +92,3 @@ namespace SharpBoy.xdPlugins
         public GBCamera(Machine M) { }
     }
 }
-// ==== Controls
-namespace SharpBoy
-{
-    public class ControlSetup : Form
-    {
-        public Form InstanceRef { get; set; }
-        public ControlSetup(Machine M) { }
-    }
-    public static class WiimoteHandler
-    {
-        public static WiimoteLib.Wiimote WM = new WiimoteLib.Wiimote();
-        public static WiimoteLib.WiimoteState WMState = WM.WiimoteState;
-        public static float XDist, YDist;
-        public static bool Initialize() { return false; }
-    }
-}
