@@ -93,20 +93,6 @@ namespace SharpBoy.GBMachine
         public void Load(string Path) { }
     }
 }
-// ==== Audio
-namespace SharpBoy.xdPlugins
-{
-    public class Audio
-    {
-        public Audio(Machine M) { }
-        public void SndIOEvent(ushort Address, byte Value) { }
-        public void Process(int Cycles) { }
-    }
-    public class GBCamera
-    {
-        public GBCamera(Machine M) { }
-    }
-}
 // ==== Controls
 namespace SharpBoy
 {
