@@ -37,7 +37,7 @@ namespace SharpBoy
             // match the font. Later row counts are computed from this value.
             extListBox1.ItemHeight = (int)extListBox1.CreateGraphics().MeasureString("X", extListBox1.Font).Height;
 
-            hexEditBox1.Initialize(ThisMachine.Memory.Read, ThisMachine.Memory.Write);
+            hexEditBox1.Initialize(A => ThisMachine.Memory.Read(A), (A, V) => ThisMachine.Memory.Write(A, V));
         }
 
         private void MachineDebug_Load(object sender, EventArgs e)

@@ -26,36 +26,6 @@ namespace SharpBoy.GBMachine
         public bool IsSetFlagC() { return false; }
     }
 }
-// ==== GBZ80Debug
-namespace SharpBoy.GBMachine
-{
-    public class GBZ80Debug
-    {
-        public bool LogEnabled;
-        public GBZ80Debug(Machine M) { }
-        public void SimpleDebugPrint() { }
-        public string GetOpcodeDebugString(ushort Address) { return " - "; }
-    }
-}
-// ==== HexEditBox
-namespace SharpBoy
-{
-    public class HexEditBox : UserControl
-    {
-        public Func<ushort, byte> ReadByte { get; set; }
-        public Action<ushort, byte> WriteByte { get; set; }
-        public int BaseOffset { get; set; }
-        public int BytesPerLine { get; set; }
-        public int OffsetBytes { get; set; }
-        public bool ShowOffsetPrefix { get; set; }
-        public bool AllowEdit { get; set; }
-        public Point CursorPosition { get; set; }
-        public int SelectedOffset { get; set; }
-        public new BorderStyle BorderStyle { get; set; }
-        public void Initialize(Func<ushort, byte> R, Action<ushort, byte> W) { ReadByte = R; WriteByte = W; }
-        public void ResetPosition(int X, int Y) { }
-    }
-}
 // ==== Graphics
 namespace SharpBoy.GBMachine
 {
