@@ -4,28 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using SharpBoy.GBMachine;
 
-// ==== GBZ80
-namespace SharpBoy.GBMachine
-{
-    public class GBZ80
-    {
-        public const byte DMG_A = 0x01, CGB_A = 0x11;
-        public struct RegPair { public ushort W; }
-        public ushort PC, SP;
-        public RegPair AF, BC, DE, HL;
-        public bool IME, HALT, DoHALTBug, BootstrapRunning;
-        public byte PadData;
-        public int RealCycle, CurrentCycle;
-        public int[] OpcodeLength = new int[256];
-        public GBZ80(Machine M) { }
-        public void Process() { }
-        public void Reset() { }
-        public bool IsSetFlagZ() { return false; }
-        public bool IsSetFlagN() { return false; }
-        public bool IsSetFlagH() { return false; }
-        public bool IsSetFlagC() { return false; }
-    }
-}
 // ==== GBZ80Debug
 namespace SharpBoy.GBMachine
 {
