@@ -95,7 +95,7 @@ namespace SharpBoy.xdPlugins
                 }
                 else if (!Powered)
                 {
-                    FrameStep = 0;
+                    FrameStep = FrameCycles = 0;
                     Step[0] = Step[1] = 0;
                 }
                 IO[0x26] = (byte)(Value & 0x80);
