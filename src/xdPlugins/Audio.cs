@@ -128,7 +128,8 @@ namespace SharpBoy.xdPlugins
             Envelope[Ch] = IO[0x12 + 5 * Ch];
             Volume[Ch] = Envelope[Ch] >> 4;
             EnvTimer[Ch] = Envelope[Ch] & 7;
-            LFSR = Ch == 3 ? 0x7FFF : LFSR;
+            if (Ch == 3)
+                LFSR = 0x7FFF;
             if (Ch == 0)
             {
                 Shadow = Freq(0);
