@@ -53,10 +53,10 @@ namespace SharpBoy.xdPlugins
                     // Closing the device at exit lets the output finish cleanly
                     AppDomain.CurrentDomain.ProcessExit += (s, e) => Context.Dispose();
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     Context = null;
-                    Program.AddMessage("No sound device, sound is off (" + e.GetType().Name + ": " + e.Message + ")");
+                    Program.AddMessage("No sound device could be opened, so sound is off.");
                 }
             }
         }
