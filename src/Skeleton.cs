@@ -4,58 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using SharpBoy.GBMachine;
 
-// ==== GBZ80
-namespace SharpBoy.GBMachine
-{
-    public class GBZ80
-    {
-        public const byte DMG_A = 0x01, CGB_A = 0x11;
-        public struct RegPair { public ushort W; }
-        public ushort PC, SP;
-        public RegPair AF, BC, DE, HL;
-        public bool IME, HALT, DoHALTBug, BootstrapRunning;
-        public byte PadData;
-        public int RealCycle, CurrentCycle;
-        public int[] OpcodeLength = new int[256];
-        public GBZ80(Machine M) { }
-        public void Process() { }
-        public void Reset() { }
-        public bool IsSetFlagZ() { return false; }
-        public bool IsSetFlagN() { return false; }
-        public bool IsSetFlagH() { return false; }
-        public bool IsSetFlagC() { return false; }
-    }
-}
-// ==== GBZ80Debug
-namespace SharpBoy.GBMachine
-{
-    public class GBZ80Debug
-    {
-        public bool LogEnabled;
-        public GBZ80Debug(Machine M) { }
-        public void SimpleDebugPrint() { }
-        public string GetOpcodeDebugString(ushort Address) { return " - "; }
-    }
-}
-// ==== HexEditBox
-namespace SharpBoy
-{
-    public class HexEditBox : UserControl
-    {
-        public Func<ushort, byte> ReadByte { get; set; }
-        public Action<ushort, byte> WriteByte { get; set; }
-        public int BaseOffset { get; set; }
-        public int BytesPerLine { get; set; }
-        public int OffsetBytes { get; set; }
-        public bool ShowOffsetPrefix { get; set; }
-        public bool AllowEdit { get; set; }
-        public Point CursorPosition { get; set; }
-        public int SelectedOffset { get; set; }
-        public new BorderStyle BorderStyle { get; set; }
-        public void Initialize(Func<ushort, byte> R, Action<ushort, byte> W) { ReadByte = R; WriteByte = W; }
-        public void ResetPosition(int X, int Y) { }
-    }
-}
 // ==== Graphics
 namespace SharpBoy.GBMachine
 {
@@ -76,19 +24,5 @@ namespace SharpBoy.GBMachine
         public void ClearScanline(int Y, int Shade) { }
         public void HDMACopy(ushort Src, ushort Dst, int Len) { }
         public void DoHDMA() { }
-    }
-}
-// ==== Audio
-namespace SharpBoy.xdPlugins
-{
-    public class Audio
-    {
-        public Audio(Machine M) { }
-        public void SndIOEvent(ushort Address, byte Value) { }
-        public void Process(int Cycles) { }
-    }
-    public class GBCamera
-    {
-        public GBCamera(Machine M) { }
     }
 }
