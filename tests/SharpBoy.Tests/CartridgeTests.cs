@@ -32,6 +32,19 @@ namespace SharpBoy.Tests
             Assert.Equal(Path.Combine(TestMachine.Folder, "header.gbc"), GB.Setup.RecentROMs[0]);
             TestMachine.RunTo(End);
             Assert.Equal(0x42, GB.Memory.Read(0xC000));
+            Assert.True(GB.IsGBC);
+
+            // Force GB runs the colour-flagged ROM in DMG mode
+            GB.Setup.SystemType = 0;
+            try
+            {
+                Program.MF.DoLoadROM(GB.Setup.RecentROMs[0]);
+                Assert.False(GB.IsGBC);
+            }
+            finally
+            {
+                GB.Setup.SystemType = -1;
+            }
         }
 
         [Fact]
