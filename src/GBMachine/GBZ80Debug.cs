@@ -39,7 +39,7 @@ namespace SharpBoy.GBMachine
         /// </summary>
         public string GetOpcodeDebugString(ushort Address)
         {
-            string Line = Prefix(Address) + Address.ToString("X4") + " - ";
+            string Line = Prefix(Address) + " - ";
 
             // Data regions: VRAM and OAM 8 bytes a line, I/O registers 1 byte
             int Count = 0;
@@ -54,7 +54,7 @@ namespace SharpBoy.GBMachine
             string Text = Decode(Op, Read(Address, 1));
             if (Text == Illegal)
                 return Line + Op.ToString("X2").PadRight(9) + Illegal;
-            int Length = Text.Contains("nn") ? 3 : (Text.Contains("n") || Text.Contains("e") || Text.Contains("s") || Op == 0xCB || Op == 0x10) ? 2 : 1;
+            int Length = ThisMachine.CPU.OpcodeLength[Op];
 
             // Operands
             ushort Word = (ushort)(Read(Address, 1) | (Read(Address, 2) << 8));
@@ -80,21 +80,15 @@ namespace SharpBoy.GBMachine
         }
 
         /// <summary>
-        /// Region and bank, as Breakpoint.Display writes them, with the banks now mapped.
+        /// Region, bank and address as Breakpoint.Display writes them, with the banks now mapped;
+        /// "---: " for the unusable FEA0-FEFF and FF70-FF7F.
         /// </summary>
         string Prefix(ushort Address)
         {
-            if (Address < 0x4000) return "ROM00:";
-            if (Address < 0x8000) return "ROM" + ThisMachine.MBC.ActiveROM.ToString("X2") + ":";
-            if (Address < 0xA000) return "VRAM" + ThisMachine.Gfx.ActiveVRAM.ToString("X1") + ":";
-            if (Address < 0xC000) return "EXT" + ThisMachine.MBC.ActiveRAM.ToString("X2") + ":";
-            if (Address < 0xD000) return "WRAM0:";
-            if (Address < 0xE000) return "WRAM" + ThisMachine.Memory.ActiveWRAM.ToString("X1") + ":";
-            if (Address < 0xFE00) return "ECHO: ";
-            if (Address < 0xFEA0) return "OAM:  ";
-            if (Address < 0xFF00 || (Address >= 0xFF70 && Address < 0xFF80)) return "---: ";
-            if (Address < 0xFF80 || Address == 0xFFFF) return "I/O:  ";
-            return "HRAM: ";
+            if ((Address >= 0xFEA0 && Address < 0xFF00) || (Address >= 0xFF70 && Address < 0xFF80))
+                return "---: " + Address.ToString("X4");
+            return new Breakpoint(Address, ThisMachine.MBC.ActiveROM, ThisMachine.MBC.ActiveRAM, ThisMachine.Memory.ActiveWRAM,
+                ThisMachine.Gfx.ActiveVRAM, false, false, false, "").Display;
         }
 
         /// <summary>
