@@ -86,7 +86,14 @@ namespace SharpBoy
 
 			sw.Close(); // Close file stream
 			// The writer is closed first so the program that opens the file sees all lines.
-			System.Diagnostics.Process.Start(TxtPath); // Open the file with its associated program
+			try
+			{
+				System.Diagnostics.Process.Start(TxtPath); // Open the file with its associated program
+			}
+			catch (Win32Exception) // No program is associated with the file: it stays saved
+			{
+				Program.AddMessage("Log saved to " + TxtPath + ".");
+			}
 		}
 
 		private void btnClose_Click(object sender, EventArgs e)

@@ -557,6 +557,7 @@ namespace SharpBoy.GBMachine
         /// </summary>
         public void HandleBreakpoints(ushort Address, int Type)
         {
+            string Status = null;
             foreach (Breakpoint thisbreak in Breakpoints)
             {
                 switch (Type)
@@ -574,7 +575,7 @@ namespace SharpBoy.GBMachine
                                         if (thisbreak.WRAMBank == -1 || (thisbreak.WRAMBank == Memory.ActiveWRAM))
                                         {
                                             // All conditions met, break here
-                                            Program.MDbg.PrintStatusMessage("Break on execution, " + thisbreak.Display + "!");
+                                            Status = "Break on execution, " + thisbreak.Display + "!";
                                             goto Break;
                                         }
                                     }
@@ -590,6 +591,7 @@ namespace SharpBoy.GBMachine
         Break:
             BreakPaused = true;
             Program.ShowDebugger();
+            Program.MDbg.PrintStatusMessage(Status);
             Program.MF.UpdateGUI();
         }
     }

@@ -80,8 +80,8 @@ namespace SharpBoy.GBMachine
                 // The boot image covers the cartridge until FF50 is written (Memory.cs restores it)
                 byte[] Bank0 = ThisMachine.MBC.ROMBanks[0];
                 byte[] Boot = ThisMachine.IsGBC ? Machine.CGBBootstrapROM : Machine.DMGBootstrapROM;
-                Buffer.BlockCopy(Boot, 0, Bank0, 0, 0x100);
-                if (ThisMachine.IsGBC)
+                Buffer.BlockCopy(Boot, 0, Bank0, 0, Math.Min(0x100, Boot.Length));
+                if (ThisMachine.IsGBC && Boot.Length > 0x200)
                     Buffer.BlockCopy(Boot, 0x200, Bank0, 0x200, Math.Min(0x700, Boot.Length - 0x200));
                 AF.W = BC.W = DE.W = HL.W = 0;
                 PC = 0x0000;
@@ -343,9 +343,16 @@ namespace SharpBoy.GBMachine
                 case 1:
                     if (Op == 0x76)
                     {
-                        // Stay on the opcode until an interrupt moves PC past it (IRQ.cs)
-                        HALT = true;
-                        PC--;
+                        // With IME off and an enabled request already pending HALT does not halt,
+                        // and the next byte is read twice (the halt bug). Otherwise stay on the
+                        // opcode until an interrupt moves PC past it (IRQ.cs)
+                        if (!IME && (ThisMachine.Memory.IOHRAM[0xFF] & ThisMachine.Memory.IOHRAM[0x0F]) != 0)
+                            DoHALTBug = true;
+                        else
+                        {
+                            HALT = true;
+                            PC--;
+                        }
                     }
                     else
                         SetR(Y, GetR(Z));

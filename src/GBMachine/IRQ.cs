@@ -48,15 +48,11 @@ namespace SharpBoy.GBMachine
             if (ints != 0)
             {
                 // A pending enabled interrupt always ends HALT, even with IME off; it is then not
-                // serviced, only DoHALTBug is set.
+                // serviced.
                 if (ThisMachine.CPU.HALT == true)
                 {
                     ThisMachine.CPU.HALT = false;
                     ThisMachine.CPU.PC++;
-                    if (ThisMachine.CPU.IME == false)
-                    {
-                        ThisMachine.CPU.DoHALTBug = true;
-                    }
                 }
                 if (ThisMachine.CPU.IME == true)
                 {

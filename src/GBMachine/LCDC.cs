@@ -239,24 +239,23 @@ namespace SharpBoy.GBMachine
                                     ThisMachine.Interrupt.Request(Interrupt.INT_STAT);
 
                                 // After V-Blank, a joypad interrupt is requested for the selected
-                                // button group if any key of that group is reported not down in
-                                // KeysDown.
+                                // button group if any key of that group is down in KeysDown.
                                 if (((byte)(ThisMachine.Memory.IOHRAM[Memory.REG_JOYPAD] & 0x10) == (byte)(0x10)) ||
                                     ((ThisMachine.Memory.IOHRAM[0x00] & 0x30) == 0x00))
                                 {
-                                    if (!ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.Select] ||
-                                      !ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.Start] ||
-                                      !ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.B] ||
-                                      !ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.A])
+                                    if (ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.Select] ||
+                                      ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.Start] ||
+                                      ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.B] ||
+                                      ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.A])
                                         ThisMachine.Interrupt.Request(Interrupt.INT_JOYPAD);
                                 }
                                 if (((byte)(ThisMachine.Memory.IOHRAM[Memory.REG_JOYPAD] & 0x20) == (byte)(0x20)) ||
                                     ((ThisMachine.Memory.IOHRAM[Memory.REG_JOYPAD] & 0x30) == 0x00))
                                 {
-                                    if (!ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.Up] ||
-                                        !ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.Down] ||
-                                        !ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.Left] ||
-                                        !ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.Right])
+                                    if (ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.Up] ||
+                                        ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.Down] ||
+                                        ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.Left] ||
+                                        ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.Right])
                                         ThisMachine.Interrupt.Request(Interrupt.INT_JOYPAD);
                                 }
 

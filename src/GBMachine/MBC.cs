@@ -159,8 +159,8 @@ namespace SharpBoy.GBMachine
             }
             else
             {
-                // RAMSize 3 maps to four 8 KB banks; every other nonzero size is treated as a
-                // single 8 KB bank.
+                // RAMSize 3 maps to four 8 KB banks and 4 to sixteen; every other nonzero size is
+                // treated as a single 8 KB bank.
                 switch (ThisMachine.ROM.RAMSize)
                 {
                     case 0:
@@ -168,6 +168,9 @@ namespace SharpBoy.GBMachine
                         break;
                     case 3:
                         TotalRAM = 4;
+                        break;
+                    case 4:
+                        TotalRAM = 16;
                         break;
                     default:
                         TotalRAM = 1;
@@ -202,14 +205,17 @@ namespace SharpBoy.GBMachine
             }
             else if ((Address >= 0x2000) && (Address < 0x4000))
             {
-                // Bank 0 cannot be chosen through this register: 0 becomes 1. Requests past the
-                // last bank are ignored and the current bank stays.
+                // This register sets the low five bank bits; bits 5-6 set through 0x4000-0x5FFF
+                // stay. 0 becomes 1 on the low five bits. Requests past the last bank are ignored
+                // and the current bank stays.
                 int NewROM = Value & 0x1F;
 
                 if (NewROM == 0)
                 {
                     NewROM = 1;
                 }
+
+                NewROM |= ActiveROM & 0x60;
 
                 if (NewROM < ROMBanks.Length)
                 {
@@ -442,6 +448,9 @@ namespace SharpBoy.GBMachine
 
                     RTC.Control = (RTC.Control & 0xFE) | (RTC.D > 0xFF ? 1 : 0);
                 }
+
+                // The part of a second not added yet stays counted for the next update.
+                Now = Now.AddTicks(-(TimeDiff.Ticks % TimeSpan.TicksPerSecond));
             }
 
             RTC.LastTime = Now;
@@ -464,15 +473,15 @@ namespace SharpBoy.GBMachine
             {
                 int NewROM = 0;
 
-                // 0x2000-0x2FFF gives the full low eight bank bits. 0x3000-0x3FFF ORs Value bit 0
-                // into the current bank.
+                // 0x2000-0x2FFF gives the low eight bank bits. 0x3000-0x3FFF sets bank bit 8 from
+                // Value bit 0.
                 if (Address < 0x3000)
                 {
-                    NewROM = Value;
+                    NewROM = (ActiveROM & 0x100) | Value;
                 }
                 else
                 {
-                    NewROM = ActiveROM | (Value & 0x01);
+                    NewROM = (ActiveROM & 0xFF) | ((Value & 0x01) << 8);
                 }
 
                 if (NewROM == 0)
@@ -775,12 +784,12 @@ namespace SharpBoy.GBMachine
                 {
                     MBC7Data.SensorX -= 0x03;
 
-                    if (MBC7Data.SensorX > 0x769)
+                    if (MBC7Data.SensorX < 0x769)
                     {
                         MBC7Data.SensorX = 0x769;
                     }
 
-                    if (MBC7Data.SensorX < 0x7FF)
+                    if (MBC7Data.SensorX > 0x7FF)
                     {
                         MBC7Data.SensorX = 0x7F5;
                     }
@@ -822,12 +831,12 @@ namespace SharpBoy.GBMachine
                 {
                     MBC7Data.SensorY -= 0x03;
 
-                    if (MBC7Data.SensorY > 0x769)
+                    if (MBC7Data.SensorY < 0x769)
                     {
                         MBC7Data.SensorY = 0x769;
                     }
 
-                    if (MBC7Data.SensorY < 0x7FF)
+                    if (MBC7Data.SensorY > 0x7FF)
                     {
                         MBC7Data.SensorY = 0x7F5;
                     }
@@ -955,7 +964,7 @@ namespace SharpBoy.GBMachine
         public void LoadMBCRAM()
         {
             //Load from existing save data
-            if ((TotalRAM > 0) && (Directory.Exists(Program.SavePath)))
+            if (((TotalRAM > 0) || ThisMachine.ROM.CartData.HasRTC) && (Directory.Exists(Program.SavePath)))
             {
                 // The save name is the ROM filename up to its last dot, plus ".sav". ROMFilename
                 // must contain a dot, and SavePath must already end with a separator.
@@ -993,7 +1002,7 @@ namespace SharpBoy.GBMachine
         public void SaveMBCRAM()
         {
             //Save RAM banks to save path
-            if (TotalRAM > 0)
+            if ((TotalRAM > 0) || ThisMachine.ROM.CartData.HasRTC)
             {
                 if (Directory.Exists(Program.SavePath) == false)
                 {
@@ -1003,18 +1012,20 @@ namespace SharpBoy.GBMachine
                 string SavePath = Program.SavePath + ThisMachine.ROM.ROMFilename.Substring(0, ThisMachine.ROM.ROMFilename.LastIndexOf('.')) + ".sav";
 
                 //Write RAM to file
-                BinaryWriter SaveWrite = new BinaryWriter(File.OpenWrite(SavePath));
-
-                // Banks are written back to back in index order, the layout LoadMBCRAM expects.
-                foreach (byte[] b in RAMBanks)
+                if (TotalRAM > 0)
                 {
-                    SaveWrite.Write(b);
+                    BinaryWriter SaveWrite = new BinaryWriter(File.OpenWrite(SavePath));
+
+                    // Banks are written back to back in index order, the layout LoadMBCRAM expects.
+                    foreach (byte[] b in RAMBanks)
+                    {
+                        SaveWrite.Write(b);
+                    }
+
+                    SaveWrite.Close();
                 }
 
-                SaveWrite.Close();
-
-                // Clock state is only written when the cartridge has RAM, because this whole block
-                // depends on TotalRAM > 0.
+                // A clock is saved whether or not the cartridge has RAM.
                 if (ThisMachine.ROM.CartData.HasRTC)
                 {
                     //Save RTC data

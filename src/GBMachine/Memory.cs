@@ -270,9 +270,9 @@ namespace SharpBoy.GBMachine
                     return Result;
                 }
 
-                // MBC Ram
+                // MBC Ram; a bank shorter than the window (MBC2's 512 cells) repeats through it
                 if (ThisMachine.MBC.ActiveRAM < ThisMachine.MBC.RAMBanks.Length)
-                    return ThisMachine.MBC.RAMBanks[ThisMachine.MBC.ActiveRAM][Address - 0xA000];
+                    return ThisMachine.MBC.RAMBanks[ThisMachine.MBC.ActiveRAM][(Address - 0xA000) % ThisMachine.MBC.RAMBanks[ThisMachine.MBC.ActiveRAM].Length];
             }
 
             // Work RAM (WRAM) 0xC000-0xCFFF,0xD000-0xDFFF

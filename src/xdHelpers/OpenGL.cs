@@ -14,6 +14,8 @@ namespace SharpBoy.xdHelpers
             GL.BindTexture(TextureTarget.Texture2D, Texture);
             GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMinFilter, Filter);
             GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMagFilter, Filter);
+            GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureWrapS, (int)TextureWrapMode.ClampToEdge);
+            GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureWrapT, (int)TextureWrapMode.ClampToEdge);
             GL.TexImage2D(TextureTarget.Texture2D, 0, PixelInternalFormat.Rgba, Width, Height, 0,
                 PixelFormat.Bgra, PixelType.UnsignedByte, Pixels);
             return Texture;

@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Threading;
 using System.IO.Compression;
 using Xunit;
 
@@ -6,12 +8,15 @@ namespace SharpBoy.Tests
 {
     public class CartridgeTests
     {
-        // A ROM whose every 16 KB bank starts with its own number
+        // A ROM whose every 16 KB bank starts with its own number, low byte then high byte
         static RomBuilder Banked(byte CartType, byte ROMSize, byte RAMSize)
         {
             var Rom = new RomBuilder(CartType, ROMSize, RAMSize, 0, "BANKS");
             for (int Bank = 1; Bank < Rom.Data.Length / 0x4000; Bank++)
+            {
                 Rom.Data[Bank * 0x4000] = (byte)Bank;
+                Rom.Data[Bank * 0x4000 + 1] = (byte)(Bank >> 8);
+            }
             return Rom;
         }
 
@@ -95,17 +100,39 @@ namespace SharpBoy.Tests
             GB.Memory.Write(0x4000, 0x02);
             Assert.Equal(0x00, GB.Memory.Read(0xA000));
 
-            GB = TestMachine.Load(Banked(0x1B, 3, 3).Data, "mbc5.gb");
+            // The low five bits keep bank bits 5-6, and 0 becomes 1 on the low bits only
+            GB = TestMachine.Load(Banked(0x01, 6, 0).Data, "mbc1big.gb");
+            GB.Memory.Write(0x4000, 0x02);
+            GB.Memory.Write(0x2000, 0x05);
+            Assert.Equal(0x45, GB.Memory.Read(0x4000));
+            GB.Memory.Write(0x2000, 0x00);
+            Assert.Equal(0x41, GB.Memory.Read(0x4000));
+
+            // 128 KB of RAM (size 04) gives sixteen banks
+            GB = TestMachine.Load(Banked(0x1B, 8, 4).Data, "mbc5.gb");
             Assert.Equal(5, GB.ROM.CartData.MBC);
             GB.Memory.Write(0x2000, 0x0C);
             Assert.Equal(0x0C, GB.Memory.Read(0x4000));
             GB.Memory.Write(0x0000, 0x0A);
-            GB.Memory.Write(0x4000, 0x01);
+            GB.Memory.Write(0x4000, 0x0F);
             GB.Memory.Write(0xA000, 0x11);
             GB.Memory.Write(0x4000, 0x00);
             GB.Memory.Write(0xA000, 0x22);
-            GB.Memory.Write(0x4000, 0x01);
+            GB.Memory.Write(0x4000, 0x0F);
             Assert.Equal(0x11, GB.Memory.Read(0xA000));
+
+            // 3000-3FFF sets bank bit 8 and 2000-2FFF keeps it
+            GB.Memory.Write(0x3000, 0x01);
+            GB.Memory.Write(0x2000, 0x00);
+            Assert.Equal(0x100, GB.Memory.Read16(0x4000));
+            GB.Memory.Write(0x2000, 0x2A);
+            Assert.Equal(0x12A, GB.Memory.Read16(0x4000));
+            GB.Memory.Write(0x2000, 0xFF);
+            GB.Memory.Write(0x3000, 0x00);
+            GB.Memory.Write(0x3000, 0x01);
+            Assert.Equal(0x1FF, GB.Memory.Read16(0x4000));
+            GB.Memory.Write(0x3000, 0x00);
+            Assert.Equal(0xFF, GB.Memory.Read16(0x4000));
         }
 
         [Fact]
@@ -119,6 +146,7 @@ namespace SharpBoy.Tests
             GB.Memory.Write(0x0000, 0x0A);
             GB.Memory.Write(0xA010, 0xAB);
             Assert.Equal(0x0B, GB.Memory.Read(0xA010));
+            Assert.Equal(0x0B, GB.Memory.Read(0xBE10));   // the 512 cells repeat
 
             GB = TestMachine.Load(Banked(0x10, 1, 2).Data, "mbc3.gb");
             Assert.True(GB.ROM.CartData.HasRTC);
@@ -131,6 +159,16 @@ namespace SharpBoy.Tests
             Assert.Equal(30, GB.Memory.Read(0xA000));
             GB.Memory.Write(0x6000, 0x01);
             Assert.Equal(10, GB.Memory.Read(0xA000));
+
+            // The part of a second not yet counted is kept for the next latch
+            GB.Memory.Write(0x4000, 0x08);
+            GB.Memory.Write(0xA000, 0);
+            GB.MBC.RTC.LastTime = DateTime.Now.AddMilliseconds(-600);
+            GB.Memory.Write(0x6000, 0x01);
+            Assert.Equal(0, GB.Memory.Read(0xA000));
+            Thread.Sleep(600);
+            GB.Memory.Write(0x6000, 0x01);
+            Assert.Equal(1, GB.Memory.Read(0xA000));
             GB.Memory.Write(0x4000, 0x00);          // back to RAM
             GB.Memory.Write(0xA000, 0x77);
             Assert.Equal(0x77, GB.Memory.Read(0xA000));
@@ -153,6 +191,47 @@ namespace SharpBoy.Tests
 
             GB = TestMachine.Load(Rom.Data, "battery.gb");
             Assert.Equal(0x5A, GB.Memory.Read(0xA123));
+
+            // A clock without RAM is kept too
+            File.Delete(Program.SavePath + "clock.rtc.xml");
+            GB = TestMachine.Load(Banked(0x0F, 1, 0).Data, "clock.gb");
+            GB.Memory.Write(0x0000, 0x0A);
+            GB.Memory.Write(0x4000, 0x0A);          // hours register
+            GB.Memory.Write(0xA000, 7);
+            GB.Shutdown();
+            GB = TestMachine.Load(Banked(0x0F, 1, 0).Data, "clock.gb");
+            GB.Memory.Write(0x0000, 0x0A);
+            GB.Memory.Write(0x4000, 0x0A);
+            GB.Memory.Write(0x6000, 0x01);
+            Assert.Equal(7, GB.Memory.Read(0xA000));
+        }
+
+        [Fact]
+        public void MBC7KeyboardTiltReachesBothEnds()
+        {
+            var GB = TestMachine.Load(Banked(0x22, 1, 0).Data, "tilt.gb");
+            bool Wiimote = GB.Setup.UseWiimote;
+            try
+            {
+                GB.Setup.UseWiimote = false;
+                GB.KeysDown[(int)GB.Setup.Input.TiltRight] = GB.KeysDown[(int)GB.Setup.Input.TiltDown] = true;
+                TestMachine.RunFrames(60);
+                Assert.Equal(0x769, GB.Memory.Read(0xA020) | GB.Memory.Read(0xA030) << 8);
+                Assert.Equal(0x769, GB.Memory.Read(0xA040) | GB.Memory.Read(0xA050) << 8);
+
+                // Pushed the other way it jumps past centre, then climbs to the other end
+                Array.Clear(GB.KeysDown, 0, GB.KeysDown.Length);
+                GB.KeysDown[(int)GB.Setup.Input.TiltLeft] = true;
+                TestMachine.RunFrames(1);
+                Assert.Equal(0x809, GB.MBC.MBC7Data.SensorX);
+                TestMachine.RunFrames(60);
+                Assert.Equal(0x895, GB.MBC.MBC7Data.SensorX);
+            }
+            finally
+            {
+                GB.Setup.UseWiimote = Wiimote;
+                Array.Clear(GB.KeysDown, 0, GB.KeysDown.Length);
+            }
         }
     }
 }

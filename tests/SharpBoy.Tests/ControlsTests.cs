@@ -70,6 +70,28 @@ namespace SharpBoy.Tests
         }
 
         [Fact]
+        public void JoypadInterruptOnlyWhileAKeyIsDown()
+        {
+            var R = new RomBuilder();
+            R.Halt();
+            var GB = TestMachine.Load(R.Data);
+            try
+            {
+                GB.Memory.Write(0xFF00, 0x10);
+                GB.Memory.IOHRAM[0x0F] = 0;
+                TestMachine.RunFrames(2);
+                Assert.Equal(0, GB.Memory.IOHRAM[0x0F] & Interrupt.INT_JOYPAD);
+                GB.KeysDown[(int)GB.Setup.Input.Start] = true;
+                TestMachine.RunFrames(1);
+                Assert.Equal(Interrupt.INT_JOYPAD, GB.Memory.IOHRAM[0x0F] & Interrupt.INT_JOYPAD);
+            }
+            finally
+            {
+                Array.Clear(GB.KeysDown, 0, GB.KeysDown.Length);
+            }
+        }
+
+        [Fact]
         public void RemoteButtonsDriveJoypad()
         {
             var GB = TestMachine.Load(new RomBuilder().Data);

@@ -160,6 +160,7 @@ namespace SharpBoy.Tests
             ushort HaltAt = (ushort)R.Position;
             R.Emit(0x76, 0x04, 0xF3, 0x3E, 0x04, 0xE0, 0x0F);         // HALT; INC B; DI; IF = timer
             R.Emit(0x76, 0x04);                                       // HALT with IME off: bug
+            R.Emit(0xAF, 0xE0, 0x0F, 0x76, 0x04);                     // IF = 0; HALT until the timer: no bug
             ushort End = R.Halt();
             var GB = TestMachine.Load(R.Data);
             TestMachine.RunTo(HaltAt);
@@ -174,7 +175,7 @@ namespace SharpBoy.Tests
             Assert.Equal(HaltAt + 1, GB.Memory.Read16(GB.CPU.SP));
             Assert.False(GB.CPU.IME);
             TestMachine.RunTo(End);
-            Assert.Equal(0x0302, GB.CPU.BC.W);
+            Assert.Equal(0x0402, GB.CPU.BC.W);
             Assert.False(GB.CPU.IME);
         }
 
@@ -216,11 +217,17 @@ namespace SharpBoy.Tests
                 Assert.False(GB.CPU.BootstrapRunning);
                 Assert.Equal(0xAB, GB.Memory.Read(0));
                 Assert.Equal(0xFFFE, GB.CPU.SP);
+
+                // A colour image shorter than 0x200 bytes: only what it holds is copied
+                Machine.CGBBootstrapROM = Boot;
+                TestMachine.Load(new RomBuilder(CGBFlag: 0x80).Data);
+                Assert.True(GB.CPU.BootstrapRunning);
+                Assert.Equal(0x31, GB.Memory.Read(0));
             }
             finally
             {
                 GB.BootstrapAvailable = GB.Setup.UseBootstrap = false;
-                Machine.DMGBootstrapROM = null;
+                Machine.DMGBootstrapROM = Machine.CGBBootstrapROM = null;
             }
         }
 
