@@ -128,8 +128,6 @@ namespace SharpBoy.Tests
             GB.Memory.Write(0x2000, 0x2A);
             Assert.Equal(0x12A, GB.Memory.Read16(0x4000));
             GB.Memory.Write(0x2000, 0xFF);
-            GB.Memory.Write(0x3000, 0x00);
-            GB.Memory.Write(0x3000, 0x01);
             Assert.Equal(0x1FF, GB.Memory.Read16(0x4000));
             GB.Memory.Write(0x3000, 0x00);
             Assert.Equal(0xFF, GB.Memory.Read16(0x4000));
