@@ -484,11 +484,6 @@ namespace SharpBoy.GBMachine
                     NewROM = (ActiveROM & 0xFF) | ((Value & 0x01) << 8);
                 }
 
-                if (NewROM == 0)
-                {
-                    NewROM = 1;
-                }
-
                 if (NewROM < ROMBanks.Length)
                 {
                     ActiveROM = NewROM;

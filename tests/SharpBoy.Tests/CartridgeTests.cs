@@ -131,6 +131,10 @@ namespace SharpBoy.Tests
             Assert.Equal(0x1FF, GB.Memory.Read16(0x4000));
             GB.Memory.Write(0x3000, 0x00);
             Assert.Equal(0xFF, GB.Memory.Read16(0x4000));
+            GB.Memory.Write(0x2000, 0x00);          // bank 0 can be mapped at 4000-7FFF
+            Assert.Equal(GB.Memory.Read(0x0134), GB.Memory.Read(0x4134));
+            GB.Memory.Write(0x3000, 0x01);
+            Assert.Equal(0x100, GB.Memory.Read16(0x4000));
         }
 
         [Fact]
