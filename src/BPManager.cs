@@ -110,6 +110,10 @@ namespace SharpBoy
                                 }
                             }
                             catch (FormatException) { goto BadConditions; }
+                            // Built again so that Display shows the bank
+                            newbreakpoint = new Breakpoint(newbreakpoint.Address, newbreakpoint.ROMBank,
+                                newbreakpoint.RAMBank, newbreakpoint.WRAMBank, newbreakpoint.VRAMBank,
+                                newbreakpoint.OnRead, newbreakpoint.OnWrite, newbreakpoint.OnExec, textBox1.Text);
                         }
                         // If this is a new breakpoint, add, otherwise replace its counterpart
                         if (extListBox1.SelectedIndex == -1)

@@ -222,7 +222,7 @@ namespace SharpBoy
         }
 
         /// <summary>
-        /// Outside the fixed-step regions, DisasmCurrentLen keeps its previous value. In an 8-byte
+        /// Outside the fixed-step regions, the listing starts at the address given. In an 8-byte
         /// region, the address snaps down to a multiple of 8, so 0x8005 becomes 0x8000.
         /// </summary>
         private void FixDisasmCurrentLen(ref ushort Address)
@@ -235,9 +235,9 @@ namespace SharpBoy
                 DisasmCurrentLen = 8; // OAM
             else if (Address >= 0xFF00 && Address < 0xFF70 || Address == 0xFFFF)
                 DisasmCurrentLen = 1; // IO & Misc Regs/Interrupt Regs
+            else
+                DisasmCurrentLen = 1; // Code: UpdateDisassembler sets the first row's length
 
-            // This test uses the stale length left over from earlier. An address outside the fixed
-            // regions can still be aligned to 8 if the previous row was in an 8-byte region.
             if (DisasmCurrentLen == 8)
                 Address -= (ushort)(Address % 8);
         }

@@ -327,7 +327,7 @@ namespace SharpBoy
         private void pauseToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // Any breakpoint pause is cleared, so only the user pause flag decides after this.
-            Program.GB.Paused = !Program.GB.Paused;
+            Program.GB.Paused = pauseToolStripMenuItem.Checked;
             Program.GB.BreakPaused = false;
         }
         

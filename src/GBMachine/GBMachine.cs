@@ -26,8 +26,8 @@ namespace SharpBoy.GBMachine
         public static byte[] CGBBootstrapROM;
 
         /// <summary>
-        /// 4194304 Hz is the base CPU clock. Run shifts it left by GBCSpeed, so a value of 1
-        /// doubles the cycles allowed in each frame.
+        /// 4194304 Hz is the base CPU clock. A frame is CLOCKSPEED / VERTSYNC base-clock cycles at
+        /// either speed, as CyclesInFrame counts them.
         /// </summary>
         public static int CLOCKSPEED = 4194304;
         public static float VERTSYNC = 59.73f;
@@ -430,7 +430,7 @@ namespace SharpBoy.GBMachine
                 CyclesInFrame = 0;
                 CyclesInLine = 0;
                 // Loop until frame limit is reached OR a breakpoint hit
-                while (CyclesInFrame < (int)((CLOCKSPEED << GBCSpeed) / VERTSYNC) && !BreakPaused)
+                while (CyclesInFrame < (int)(CLOCKSPEED / VERTSYNC) && !BreakPaused)
                 {
                     // Despite its name, each call runs one CPU step.
                     RunFrame();
@@ -552,8 +552,8 @@ namespace SharpBoy.GBMachine
         }
 
         /// <summary>
-        /// Only Type 2, execution, is checked here. A breakpoint matches when every bank it names
-        /// equals the active bank, and -1 matches any bank.
+        /// Type 0 is a read, 1 a write and 2 execution. A breakpoint matches when every bank it
+        /// names equals the active bank, and -1 matches any bank.
         /// </summary>
         public void HandleBreakpoints(ushort Address, int Type)
         {
@@ -562,9 +562,10 @@ namespace SharpBoy.GBMachine
             {
                 switch (Type)
                 {
-                    // Execution
+                    case 0:
+                    case 1:
                     case 2:
-                        if (thisbreak.OnExec && thisbreak.Address == Address && thisbreak.IsActive)
+                        if (new[] { thisbreak.OnRead, thisbreak.OnWrite, thisbreak.OnExec }[Type] && thisbreak.Address == Address && thisbreak.IsActive)
                         {
                             if (thisbreak.ROMBank == -1 || (thisbreak.ROMBank == MBC.ActiveROM))
                             {
@@ -575,7 +576,7 @@ namespace SharpBoy.GBMachine
                                         if (thisbreak.WRAMBank == -1 || (thisbreak.WRAMBank == Memory.ActiveWRAM))
                                         {
                                             // All conditions met, break here
-                                            Status = "Break on execution, " + thisbreak.Display + "!";
+                                            Status = "Break on " + new[] { "read", "write", "execution" }[Type] + ", " + thisbreak.Display + "!";
                                             goto Break;
                                         }
                                     }

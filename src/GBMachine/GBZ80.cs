@@ -103,7 +103,7 @@ namespace SharpBoy.GBMachine
                 RealCycle = 4;
             else
             {
-                byte Op = Read(PC);
+                byte Op = ThisMachine.Memory.Read(PC);
                 // The halt bug: the byte after HALT is fetched without moving PC on
                 if (DoHALTBug)
                     DoHALTBug = false;
@@ -128,9 +128,20 @@ namespace SharpBoy.GBMachine
 
         #region Helpers
 
-        byte Read(ushort Address) { return ThisMachine.Memory.Read(Address); }
-        void Write(ushort Address, byte Value) { ThisMachine.Memory.Write(Address, Value); }
-        byte Imm() { return Read(PC++); }
+        // Data reads and writes are checked against read and write breakpoints
+        byte Read(ushort Address)
+        {
+            if (ThisMachine.Breakpoints.Count > 0) ThisMachine.HandleBreakpoints(Address, 0);
+            return ThisMachine.Memory.Read(Address);
+        }
+
+        void Write(ushort Address, byte Value)
+        {
+            if (ThisMachine.Breakpoints.Count > 0) ThisMachine.HandleBreakpoints(Address, 1);
+            ThisMachine.Memory.Write(Address, Value);
+        }
+
+        byte Imm() { return ThisMachine.Memory.Read(PC++); }
         ushort Imm16() { byte Lo = Imm(); return (ushort)(Lo | (Imm() << 8)); }
 
         void Push(ushort Value)
@@ -346,7 +357,7 @@ namespace SharpBoy.GBMachine
                         // With IME off and an enabled request already pending HALT does not halt,
                         // and the next byte is read twice (the halt bug). Otherwise stay on the
                         // opcode until an interrupt moves PC past it (IRQ.cs)
-                        if (!IME && (ThisMachine.Memory.IOHRAM[0xFF] & ThisMachine.Memory.IOHRAM[0x0F]) != 0)
+                        if (!IME && (ThisMachine.Memory.IOHRAM[0xFF] & ThisMachine.Memory.IOHRAM[0x0F] & 0x1F) != 0)
                             DoHALTBug = true;
                         else
                         {

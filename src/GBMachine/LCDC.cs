@@ -202,9 +202,11 @@ namespace SharpBoy.GBMachine
                                     Machine.TestBit(ThisMachine.Memory.IOHRAM[Memory.REG_STAT], (int)Memory.stat_enable.MATCH_FLAG))
                                     STATWait = 36;
 
-                                // The OAM STAT interrupt is raised only when LYC interrupts are
-                                // off, so one line does not raise both.
-                                if (!Machine.TestBit(ThisMachine.Memory.IOHRAM[Memory.REG_STAT], (int)Memory.stat_enable.ENABLE_LYC) &&
+                                // The OAM STAT interrupt is held back on a line where the
+                                // LYC interrupt is on and LY matches LYC, so one line does not
+                                // raise both.
+                                if (!(Machine.TestBit(ThisMachine.Memory.IOHRAM[Memory.REG_STAT], (int)Memory.stat_enable.ENABLE_LYC) &&
+                                      Machine.TestBit(ThisMachine.Memory.IOHRAM[Memory.REG_STAT], (int)Memory.stat_enable.MATCH_FLAG)) &&
                                     Machine.TestBit(ThisMachine.Memory.IOHRAM[Memory.REG_STAT], (int)Memory.stat_enable.ENABLE_OAM))
                                     ThisMachine.Interrupt.Request(Interrupt.INT_STAT);
                             }
@@ -433,7 +435,7 @@ namespace SharpBoy.GBMachine
         public void HandleLYCoincidence()
         {
             // Sets the match flag and raises STAT only on the first check where LY equals LYC.
-            // Every check without a match clears the flag.
+            // A check where LY differs from LYC clears the flag.
             if ((ThisMachine.Memory.IOHRAM[Memory.REG_LY]== ThisMachine.Memory.IOHRAM[Memory.REG_LYC]) &&
                 !Machine.TestBit(ThisMachine.Memory.IOHRAM[Memory.REG_STAT], (int)Memory.stat_enable.MATCH_FLAG))
             {
@@ -443,7 +445,8 @@ namespace SharpBoy.GBMachine
                     ThisMachine.Interrupt.Request(Interrupt.INT_STAT);
                 }
             }
-            else Machine.ClearBit(ref ThisMachine.Memory.IOHRAM[Memory.REG_STAT], (int)Memory.stat_enable.MATCH_FLAG);
+            else if (ThisMachine.Memory.IOHRAM[Memory.REG_LY] != ThisMachine.Memory.IOHRAM[Memory.REG_LYC])
+                Machine.ClearBit(ref ThisMachine.Memory.IOHRAM[Memory.REG_STAT], (int)Memory.stat_enable.MATCH_FLAG);
         }
         #endregion
     }

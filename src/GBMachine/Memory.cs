@@ -354,11 +354,11 @@ namespace SharpBoy.GBMachine
                     IOHRAM[Address & 0xFF] |= 0xC0;
 
                     // GB
-                    if (IOHRAM[Address & 0xFF] != 0x30)
+                    if (IOHRAM[Address & 0xFF] != 0xF0)
                     {
                         // If bit 4 is still set, the low nibble of PadData is merged in.
-                        // Otherwise, if bit 5 is still set, the high nibble is merged in. At most
-                        // one nibble is ever merged.
+                        // Otherwise, if bit 5 is still set, the high nibble is merged in. With
+                        // both bits clear both groups are selected, so both nibbles are merged.
                         if (Convert.ToBoolean(IOHRAM[Address & 0xFF] & 0x10))
                         {
                             IOHRAM[Address & 0xFF] |= (byte)(ThisMachine.CPU.PadData & 0x0F);
@@ -367,6 +367,8 @@ namespace SharpBoy.GBMachine
                         {
                             IOHRAM[Address & 0xFF] |= (byte)(ThisMachine.CPU.PadData >> 4);
                         }
+                        else
+                            IOHRAM[Address & 0xFF] |= (byte)((ThisMachine.CPU.PadData & 0x0F) | (ThisMachine.CPU.PadData >> 4));
                     }
 
                     // Pressed buttons read as 0, so the nibble is inverted after merging. Example:
@@ -488,10 +490,9 @@ namespace SharpBoy.GBMachine
                     // value is only stored at the end of this case.
                     if (Convert.ToBoolean(IOHRAM[0x40] & 0x80 ^ Value & 0x80))
                     { // Display on/off
-                        if (ThisMachine.LCDC.IsDisplayOn())
+                        if (!ThisMachine.LCDC.IsDisplayOn())
                         {
-                            // The display was on and is being turned off. The branch names come
-                            // from IsDisplayOn reading the old value.
+                            // The display was off and is being turned on.
                             ThisMachine.LCDC.LCDCycles = LCDC.LCD_CYCLES_MODE2 + 12 + 256;
                             ThisMachine.LCDC.SkipFrame = ThisMachine.IsGBC ? 1 : 4;
                             ThisMachine.LCDC.SetLCDMode(2);
@@ -511,7 +512,7 @@ namespace SharpBoy.GBMachine
                     {
                         // Turning the window on mid-frame, after its start line has passed, pushes
                         // WindowLine past MAX_LY. This skips the window for the rest of the frame.
-                        if (ThisMachine.LCDC.WindowLine == -1 && IOHRAM[0x44] > IOHRAM[0x4B] && IOHRAM[0x44] < LCDC.SCR_LY)
+                        if (ThisMachine.LCDC.WindowLine == -1 && IOHRAM[0x44] > IOHRAM[0x4A] && IOHRAM[0x44] < LCDC.SCR_LY)
                         {
                             ThisMachine.LCDC.WindowLine = LCDC.MAX_LY + 1;
                         }
@@ -614,10 +615,8 @@ namespace SharpBoy.GBMachine
                     }
                     break;
                 case 0xFFFF:                    // Interrupt Controller
+                    // Only the enable mask changes; pending requests stay in IF.
                     IOHRAM[Address & 0xFF] = Value;
-                    // Pending request bits whose interrupt is now disabled are cleared at the same
-                    // time.
-                    IOHRAM[0x0F] &= Value;
                     break;
                 case 0xFF4D:                    // Speed switch
                     if (!ThisMachine.IsGBC)

@@ -92,6 +92,28 @@ namespace SharpBoy.Tests
         }
 
         [Fact]
+        public void JoypadWithNeitherOrBothGroupsSelected()
+        {
+            var R = new RomBuilder();
+            R.Store(0xFF00, 0x30).Emit(0xF0, 0x00, 0xEA, 0x00, 0xC0);   // neither group
+            R.Store(0xFF00, 0x00).Emit(0xF0, 0x00, 0xEA, 0x01, 0xC0);   // both groups
+            ushort End = R.Halt();
+            var GB = TestMachine.Load(R.Data);
+            try
+            {
+                GB.KeysDown[(int)GB.Setup.Input.A] = true;
+                GB.KeysDown[(int)GB.Setup.Input.Left] = true;
+                TestMachine.RunTo(End);
+                Assert.Equal(0xFF, GB.Memory.Read(0xC000));
+                Assert.Equal(0xCC, GB.Memory.Read(0xC001));
+            }
+            finally
+            {
+                Array.Clear(GB.KeysDown, 0, GB.KeysDown.Length);
+            }
+        }
+
+        [Fact]
         public void RemoteButtonsDriveJoypad()
         {
             var GB = TestMachine.Load(new RomBuilder().Data);

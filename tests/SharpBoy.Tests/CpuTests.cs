@@ -1,3 +1,5 @@
+using System.Reflection;
+using System.Windows.Forms;
 using SharpBoy.GBMachine;
 using Xunit;
 
@@ -180,6 +182,26 @@ namespace SharpBoy.Tests
         }
 
         [Fact]
+        public void IeWriteKeepsRequestsAndHaltSeesOnlyTheirBits()
+        {
+            var R = new RomBuilder();
+            R.Emit(0xF3, 0xAF, 0xE0, 0x40, 0xE0, 0x0F);               // DI; LCD off; IF = 0
+            R.Emit(0x3E, 0x04, 0xE0, 0x0F, 0x3E, 0x01, 0xE0, 0xFF);   // IF = timer; IE = V-Blank
+            R.Emit(0xF0, 0x0F, 0xEA, 0x00, 0xC0);                     // LD (C000),IF
+            R.Emit(0xAF, 0xE0, 0x0F, 0x3D, 0xE0, 0xFF);               // IF = 0; IE = FF
+            ushort HaltAt = (ushort)R.Position;
+            R.Emit(0x76, 0x00);
+            var GB = TestMachine.Load(R.Data);
+            TestMachine.RunTo(HaltAt);
+            Assert.Equal(0xE4, GB.Memory.Read(0xC000));
+            // IF's bits 5-7 read as 1 but wake nothing
+            GB.RunFrame();
+            GB.RunFrame();
+            Assert.True(GB.CPU.HALT);
+            Assert.Equal(HaltAt, GB.CPU.PC);
+        }
+
+        [Fact]
         public void GbcStopSwitchesSpeedAndGeneralDmaStalls()
         {
             var R = new RomBuilder(CGBFlag: 0x80);
@@ -194,6 +216,9 @@ namespace SharpBoy.Tests
             Assert.Equal(0x80, GB.Memory.IOHRAM[0x4D]);
             Assert.Equal(15, GB.CPU.CurrentCycle);
             Assert.Equal(0, GB.Gfx.CurrentDMA.GDMARest);
+            // A frame is as long in base-clock cycles at double speed
+            TestMachine.RunFrames(1);
+            Assert.InRange(GB.CyclesInFrame, (int)(Machine.CLOCKSPEED / Machine.VERTSYNC), (int)(Machine.CLOCKSPEED / Machine.VERTSYNC) + 24);
         }
 
         [Fact]
@@ -236,7 +261,9 @@ namespace SharpBoy.Tests
         {
             var R = new RomBuilder();
             R.Emit(0x00, 0x00, 0x04);                                  // INC B at 0152
+            R.Emit(0xFA, 0x00, 0xC0, 0xEA, 0x01, 0xC0);                // LD A,(C000); LD (C001),A
             var GB = TestMachine.Load(R.Data);
+            var Status = typeof(MachineDebug).GetField("toolStripStatusLabel1", BindingFlags.NonPublic | BindingFlags.Instance);
             GB.Breakpoints.Add(new Breakpoint(0x152, false, false, true, ""));
             try
             {
@@ -250,6 +277,24 @@ namespace SharpBoy.Tests
                 Assert.Equal(1, GB.CPU.BC.H);
                 Assert.Equal(0x153, GB.CPU.PC);
                 Assert.False(GB.BreakPaused);
+
+                // Read and write breakpoints stop after the instruction that touched the address
+                GB.Breakpoints.Add(new Breakpoint(0xC000, true, false, false, ""));
+                GB.Breakpoints.Add(new Breakpoint(0xC001, false, true, false, ""));
+                GB.FocusPaused = false;                                // the debugger took the focus
+                TestMachine.RunFrames(1);
+                Assert.Equal(0x156, GB.CPU.PC);
+                Assert.Equal("Break on read, WRAM0:C000!", ((ToolStripStatusLabel)Status.GetValue(Program.MDbg)).Text);
+                GB.BreakPaused = false;
+                TestMachine.RunFrames(1);
+                Assert.Equal(0x159, GB.CPU.PC);
+                Assert.Equal("Break on write, WRAM0:C001!", ((ToolStripStatusLabel)Status.GetValue(Program.MDbg)).Text);
+
+                // A bank given in Machine > Breakpoints is shown
+                var BPM = new BPManager(GB);
+                ((TextBox)typeof(BPManager).GetField("textBox1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(BPM)).Text = "x,4123,1A";
+                typeof(BPManager).GetMethod("button2_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(BPM, new object[] { null, null });
+                Assert.Equal("ROM1A:4123", GB.Breakpoints[3].Display);
             }
             finally
             {

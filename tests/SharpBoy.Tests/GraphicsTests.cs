@@ -32,6 +32,12 @@ namespace SharpBoy.Tests
             }
         }
 
+        // Code that waits until LY reaches the line
+        static void WaitLY(RomBuilder R, byte Line)
+        {
+            R.Emit(0xF0, 0x44, 0xFE, Line, 0x20, 0xFA);
+        }
+
         static int Px(Machine GB, int X, int Y)
         {
             int At = (Y * 160 + X) * 4;
@@ -149,6 +155,41 @@ namespace SharpBoy.Tests
             Assert.Equal(0, V[0x1030]);
             Assert.False(GB.Gfx.CurrentDMA.IsActive);
             Assert.Equal(new byte[] { 0x10, 0x50, 0x10, 0x30, 0xFF }, IO.Skip(0x51).Take(5));
+        }
+
+        [Fact]
+        public void DisplayRegistersWindowLycOamAndLcdOff()
+        {
+            var R = new RomBuilder();
+            R.Data[0x48] = 0x0C; R.Data[0x49] = 0xD9;                 // STAT: INC C; RETI
+            Fill(R, 0x8010, 0xFF, 0xFF, 8);                           // tile 1: black
+            Fill(R, 0x9C00, 1, 1, 16);                                // window row 0: tile 1
+            // OAM and LYC sources, LYC never matching: one interrupt a line from 10 to 40
+            R.Store(0xFF41, 0x60).Store(0xFF45, 200).Store(0xFFFF, 0x02);
+            WaitLY(R, 10);
+            R.Emit(0x0E, 0x00, 0xAF, 0xE0, 0x0F, 0xFB);               // C = 0; IF = 0; EI
+            WaitLY(R, 40);
+            R.Emit(0xF3);
+            // Writing the LYC it already matches keeps the match flag
+            R.Store(0xFF45, 50).Emit(0xF0, 0x41, 0xCB, 0x57, 0x28, 0xFA);
+            R.Store(0xFF45, 50).Emit(0xF0, 0x41, 0xEA, 0x01, 0xC0);
+            // Window at WY 128, WX 7, switched on at line 100
+            R.Store(0xFF4A, 128).Store(0xFF4B, 7).Store(0xFF40, 0xD1);
+            WaitLY(R, 100);
+            R.Store(0xFF40, 0xF1);
+            WaitLY(R, 144);
+            ushort Drawn = (ushort)R.Position;
+            // LCD off: the picture is blanked after a line
+            R.Store(0xFF40, 0x00).Emit(0x06, 0x00, 0x05, 0x20, 0xFD);
+            ushort End = R.Halt();
+            var GB = TestMachine.Load(R.Data);
+            TestMachine.RunTo(Drawn);
+            Assert.Equal(White, Px(GB, 0, 120));
+            Assert.Equal(Black, Px(GB, 0, 130));
+            TestMachine.RunTo(End);
+            Assert.InRange(GB.CPU.BC.L, 29, 31);
+            Assert.Equal(0x04, GB.Memory.Read(0xC001) & 0x04);
+            Assert.Equal(White, Px(GB, 0, 130));
         }
 
         [Fact]
