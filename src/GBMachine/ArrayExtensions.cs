@@ -32,9 +32,9 @@ namespace SharpBoy.GBMachine
         /// <param name="value">Value</param>
         public static void ClearPart<T>(this T[] array, int start, int length, T value)
         {
-            // The range is written only when start + length is below the array length; otherwise
-            // the call does nothing.
-            if ((array == null) || (start >= array.Length) || ((start + length) >= array.Length))
+            // The range is written only when it ends at or before the array end; otherwise the
+            // call does nothing.
+            if ((array == null) || (start >= array.Length) || ((start + length) > array.Length))
                 return;
 
             // Fills indices start through start + length - 1 inclusive.
@@ -81,9 +81,9 @@ namespace SharpBoy.GBMachine
         /// <param name="data">New Array</param>
         public static void FillPart<T>(this T[] array, int start, int length, params T[] data)
         {
-            // The same range rule as ClearPart applies: nothing is written unless start + length
-            // is below the array length.
-            if ((array == null) || (start >= array.Length) || ((start + length) >= array.Length))
+            // The same range rule as ClearPart applies: nothing is written if start + length
+            // runs past the array length.
+            if ((array == null) || (start >= array.Length) || ((start + length) > array.Length))
                 return;
 
             // Steps through the range one pattern length at a time, so the last copy can spill

@@ -277,8 +277,13 @@ namespace SharpBoy.GBMachine
             {
                 if (Convert.ToBoolean(Address & 0x100) == true)
                 {
-                    // Four bank bits are kept here. Unlike MBC1, bank 0 is not remapped to 1.
+                    // Four bank bits are kept here. As on MBC1, bank 0 is remapped to 1.
                     int NewROM = Value & 0x0F;
+
+                    if (NewROM == 0)
+                    {
+                        NewROM = 1;
+                    }
 
                     if (NewROM < ROMBanks.Length)
                     {
@@ -357,9 +362,9 @@ namespace SharpBoy.GBMachine
                 {
                     if (ThisMachine.ROM.CartData.HasRTC && IsRTCOn)
                     {
-                        // Writing any clock register restarts the elapsed-time baseline, so time
-                        // before the write is not added on top of the new value.
-                        RTC.LastTime = DateTime.Now;
+                        // The clock is brought up to date first, so the time before the write
+                        // stays in the other registers.
+                        MBC3RTCUpdate();
 
                         switch (RTC.CurrentReg)
                         {
@@ -373,14 +378,13 @@ namespace SharpBoy.GBMachine
                                 RTC.H = Value;
                                 break;
                             case 0x0B:     // RTC DL
-                                // The low-day write replaces D completely, including bit 8.
-                                // Writing the high register afterwards ORs bit 8 back in from
-                                // Value bit 0.
-                                RTC.D = Value;
+                                // The low-day write sets bits 0-7 and keeps bit 8, which DH bit 0
+                                // sets or clears.
+                                RTC.D = (RTC.D & 0x100) | Value;
                                 break;
                             case 0x0C:     // RTC DH
                                 RTC.Control = Value;
-                                RTC.D |= (Value & 0x01) << 8;
+                                RTC.D = (RTC.D & 0xFF) | ((Value & 0x01) << 8);
                                 break;
                             default:
                                 break;

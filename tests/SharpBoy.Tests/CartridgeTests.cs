@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Threading;
 using System.IO.Compression;
+using SharpBoy.GBMachine;
 using Xunit;
 
 namespace SharpBoy.Tests
@@ -18,6 +19,23 @@ namespace SharpBoy.Tests
                 Rom.Data[Bank * 0x4000 + 1] = (byte)(Bank >> 8);
             }
             return Rom;
+        }
+
+        // Two chip selects (the first ends a pending write), then bits high first into the MBC7
+        // save chip, one SK pulse each; gives the last 16 bits it put out on the same pulses
+        static int Clock(Machine GB, int Bits, int Count)
+        {
+            int Out = 0;
+            foreach (byte CS in new byte[] { 0x00, 0x80, 0x00, 0x80 })
+                GB.Memory.Write(0xA080, CS);
+            for (int i = Count - 1; i >= 0; i--)
+            {
+                int DI = (Bits >> i & 1) << 1;
+                GB.Memory.Write(0xA080, (byte)(0xC0 | DI));
+                GB.Memory.Write(0xA080, (byte)(0x80 | DI));
+                Out = Out << 1 | GB.Memory.Read(0xA080);
+            }
+            return Out & 0xFFFF;
         }
 
         [Fact]
@@ -145,6 +163,8 @@ namespace SharpBoy.Tests
             Assert.Equal(1, GB.Memory.Read(0x4000));
             GB.Memory.Write(0x2100, 0x02);
             Assert.Equal(2, GB.Memory.Read(0x4000));
+            GB.Memory.Write(0x2100, 0x00);          // bank 0 selects 1
+            Assert.Equal(1, GB.Memory.Read(0x4000));
             GB.Memory.Write(0x0000, 0x0A);
             GB.Memory.Write(0xA010, 0xAB);
             Assert.Equal(0x0B, GB.Memory.Read(0xA010));
@@ -171,6 +191,22 @@ namespace SharpBoy.Tests
             Thread.Sleep(600);
             GB.Memory.Write(0x6000, 0x01);
             Assert.Equal(1, GB.Memory.Read(0xA000));
+
+            // DL keeps day bit 8 and DH bit 0 clears it; a write first adds the time gone by
+            Action<int, int> Rtc = (Reg, Value) => { GB.Memory.Write(0x4000, (byte)Reg); GB.Memory.Write(0xA000, (byte)Value); };
+            Rtc(0x0C, 0x01);
+            Rtc(0x0B, 0xFF);
+            GB.MBC.RTC.LastTime = DateTime.Now.AddDays(-1);
+            Rtc(0x08, 0);                           // day 1FF plus one wraps and sets the carry
+            GB.Memory.Write(0x4000, 0x0C);
+            GB.Memory.Write(0x6000, 0x01);
+            Assert.Equal(0x80, GB.Memory.Read(0xA000));
+            Rtc(0x0B, 0xFF);
+            Rtc(0x0C, 0x01);
+            Rtc(0x0C, 0x00);
+            GB.MBC.RTC.LastTime = DateTime.Now.AddDays(-1);
+            GB.Memory.Write(0x6000, 0x01);          // day 0FF plus one sets bit 8 only
+            Assert.Equal(0x01, GB.Memory.Read(0xA000));
             GB.Memory.Write(0x4000, 0x00);          // back to RAM
             GB.Memory.Write(0xA000, 0x77);
             Assert.Equal(0x77, GB.Memory.Read(0xA000));
@@ -206,6 +242,20 @@ namespace SharpBoy.Tests
             GB.Memory.Write(0x4000, 0x0A);
             GB.Memory.Write(0x6000, 0x01);
             Assert.Equal(7, GB.Memory.Read(0xA000));
+        }
+
+        [Fact]
+        public void MBC7SaveChipWritesAndErasesAll()
+        {
+            File.Delete(Program.SavePath + "eeprom.sav");
+            var GB = TestMachine.Load(Banked(0x22, 1, 0).Data, "eeprom.gb");
+            Clock(GB, 0x4C0, 11);                           // EWEN: start bit, 00, 11xxxxxx
+            Clock(GB, 0x440 << 16 | 0x1234, 27);            // WRAL: 00, 01xxxxxx, the word
+            Assert.Equal(0x1234, Clock(GB, 0x600 << 16, 27));   // READ: 10, word 00
+            Assert.Equal(0x1234, Clock(GB, 0x6FF << 16, 27));   // the last word
+            Clock(GB, 0x480 << 16 | 0xFFFF, 27);            // ERAL: 00, 10xxxxxx (16 clocks follow)
+            Assert.Equal(0xFFFF, Clock(GB, 0x600 << 16, 27));
+            Assert.Equal(0xFFFF, Clock(GB, 0x6FF << 16, 27));
         }
 
         [Fact]
