@@ -461,24 +461,7 @@ namespace SharpBoy.GBMachine
                         IOHRAM[0x26] &= (0xFB);
                     IOHRAM[0x1A] = Value;
                     break;
-                case 0xFF30:
-                case 0xFF31:
-                case 0xFF32:
-                case 0xFF33:
-                case 0xFF34:
-                case 0xFF35:
-                case 0xFF36:
-                case 0xFF37:
-                case 0xFF38:
-                case 0xFF39:
-                case 0xFF3A:
-                case 0xFF3B:
-                case 0xFF3C:
-                case 0xFF3D:
-                case 0xFF3E:
-                case 0xFF3F:
-                // LY (0xFF44) is driven by the display unit, so CPU writes to it are dropped. Wave
-                // RAM writes are dropped here as well, and reads of it always return 0xFF.
+                // LY (0xFF44) is driven by the display unit, so CPU writes to it are dropped.
                 case 0xFF44:
                     // Writes ignored
                     break;
@@ -900,23 +883,6 @@ namespace SharpBoy.GBMachine
         {
             switch (Address)
             {
-                case 0xFF30:
-                case 0xFF31:
-                case 0xFF32:
-                case 0xFF33:
-                case 0xFF34:
-                case 0xFF35:
-                case 0xFF36:
-                case 0xFF37:
-                case 0xFF38:
-                case 0xFF39:
-                case 0xFF3A:
-                case 0xFF3B:
-                case 0xFF3C:
-                case 0xFF3D:
-                case 0xFF3E:
-                case 0xFF3F:
-                    return 0xFF;
                 case 0xFF07:
                     return (Byte)(0xF8 | IOHRAM[Address & 0xFF]);
                 case 0xFF0F:

@@ -24,6 +24,9 @@ namespace SharpBoy.xdPlugins
         // Duty patterns, one bit per step: 12.5%, 25%, 50%, 75%
         static readonly byte[] DutyTable = { 0x01, 0x81, 0x87, 0x7E };
 
+        // Wave sample shift for the NR32 output level: mute, 100%, 50%, 25%
+        static readonly int[] WaveShift = { 4, 0, 1, 2 };
+
         private Machine ThisMachine;
 
         // Per channel state, index 0-3 for channels 1-4
@@ -69,8 +72,8 @@ namespace SharpBoy.xdPlugins
 
         int Period(int Ch)
         {
-            if (Ch < 2)
-                return (2048 - Freq(Ch)) * 4;
+            if (Ch < 3)
+                return (2048 - Freq(Ch)) * (Ch < 2 ? 4 : 2);
             int R = IO[0x22] & 7;
             return (R == 0 ? 8 : R * 16) << (IO[0x22] >> 4);
         }
@@ -122,9 +125,13 @@ namespace SharpBoy.xdPlugins
             On[Ch] = DACOn(Ch);
             if (Length[Ch] == 0)
                 Length[Ch] = Ch == 2 ? 256 : 64;
-            if (Ch == 2)
-                return;
             Timer[Ch] = Period(Ch);
+            if (Ch == 2)
+            {
+                // The wave starts again from its first sample
+                Step[2] = 0;
+                return;
+            }
             Envelope[Ch] = IO[0x12 + 5 * Ch];
             Volume[Ch] = Envelope[Ch] >> 4;
             EnvTimer[Ch] = Envelope[Ch] & 7;
@@ -205,17 +212,17 @@ namespace SharpBoy.xdPlugins
         {
             if (Powered)
             {
-                // Square and noise timers; the wave channel has no samples and needs none
+                // Channel timers: square duty steps, wave samples (32 of them) and noise shifts
                 for (int i = 0; i < 4; i++)
                 {
-                    if (!On[i] || i == 2)
+                    if (!On[i])
                         continue;
                     Timer[i] -= Cycles;
                     while (Timer[i] <= 0)
                     {
                         Timer[i] += Period(i);
-                        if (i < 2)
-                            Step[i] = (Step[i] + 1) & 7;
+                        if (i < 3)
+                            Step[i] = (Step[i] + 1) & (i < 2 ? 7 : 31);
                         else
                         {
                             int X = (LFSR ^ (LFSR >> 1)) & 1;
@@ -244,13 +251,16 @@ namespace SharpBoy.xdPlugins
         // Channel outputs are -15..15; each side sums its NR51 channels times NR50 volume + 1
         void MixSample()
         {
-            int L = 0, R = 0;
+            int L = 0, R = 0, Shift = WaveShift[(IO[0x1C] >> 5) & 3];
             for (int i = 0; i < 4; i++)
             {
-                if (!On[i] || i == 2)
+                if (!On[i])
                     continue;
                 bool High = i < 2 ? ((DutyTable[IO[0x11 + 5 * i] >> 6] >> Step[i]) & 1) != 0 : (LFSR & 1) == 0;
                 int Out = High ? Volume[i] : -Volume[i];
+                // The wave's 4-bit samples sit in FF30-FF3F, high nibble first
+                if (i == 2)
+                    Out = ((IO[0x30 + Step[2] / 2] >> (Step[2] % 2 == 0 ? 4 : 0) & 0x0F) >> Shift) * 2 - (15 >> Shift);
                 if ((IO[0x25] & (0x10 << i)) != 0)
                     L += Out;
                 if ((IO[0x25] & (1 << i)) != 0)

@@ -105,6 +105,41 @@ namespace SharpBoy.Tests
         }
 
         [Fact]
+        public void WaveRamReadsBackAndChannel3PlaysIt()
+        {
+            Machine GB = PoweredOn();
+            // A triangle: samples 0 to 15 and back, high nibble first
+            byte[] Wave = { 0x01, 0x23, 0x45, 0x67, 0x89, 0xAB, 0xCD, 0xEF, 0xFE, 0xDC, 0xBA, 0x98, 0x76, 0x54, 0x32, 0x10 };
+            for (int i = 0; i < 16; i++)
+                GB.Memory.Write((ushort)(0xFF30 + i), Wave[i]);
+            for (int i = 0; i < 16; i++)
+                Assert.Equal(Wave[i], GB.Memory.Read((ushort)(0xFF30 + i)));
+            // Frequency 1024: a sample every 2048 cycles; 100%, left only at NR50 left volume 7
+            Write(GB, 0xFF24, 0x70, 0xFF25, 0x40, 0xFF1A, 0x80, 0xFF1C, 0x20, 0xFF1D, 0x00, 0xFF1E, 0x84);
+            // Each check falls mid-sample, the last after the wave wraps to its first sample
+            Run(GB, 1024);
+            for (int i = 1; i <= 32; i++)
+            {
+                GB.Audio.SamplePos = 0;
+                Run(GB, 2048);
+                int N = i % 32, Sample = N < 16 ? N : 31 - N;
+                Assert.Equal((Sample * 2 - 15) * 8 * 64, GB.Audio.Samples[GB.Audio.SamplePos - 2]);
+            }
+            // 50%, 25% and mute shift the samples down 1, 2 and 4 bits: peaks 7, 3 and 0
+            int[] Levels = { 0x40, 7, 0x60, 3, 0x00, 0 };
+            for (int l = 0; l < Levels.Length; l += 2)
+            {
+                Write(GB, 0xFF1C, Levels[l]);
+                GB.Audio.SamplePos = 0;
+                Run(GB, 32 * 2048);
+                int Peak = 0;
+                for (int i = 0; i < GB.Audio.SamplePos; i += 2)
+                    Peak = Math.Max(Peak, GB.Audio.Samples[i]);
+                Assert.Equal(Levels[l + 1] * 8 * 64, Peak);
+            }
+        }
+
+        [Fact]
         public void SweepAndEnvelopeStepAtTheirTimes()
         {
             Machine GB = PoweredOn();
