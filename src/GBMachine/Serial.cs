@@ -191,15 +191,16 @@ namespace SharpBoy.GBMachine
 
                 if (BarcodeState == 1)
                 {
-                    // The index is advanced before it is read, so byte 0 is skipped after a
-                    // restart. After the last byte a new code is drawn, and the reader goes idle.
+                    // The byte is read before the index advances, so a code streams from byte 0.
+                    // After the last byte a new code is drawn, and the reader goes idle.
+                    Byte Data = Barcode[BarcodeIndex];
                     if (++BarcodeIndex >= BARCODE_LEN)
                     {
                         BarcodeIndex = 0;
                         BarcodeRandomize();
                         BarcodeState = 0;
                     }
-                    return Barcode[BarcodeIndex];
+                    return Data;
                 }
             }
             return 0xFF;

@@ -197,6 +197,25 @@ namespace SharpBoy.Tests
         }
 
         [Fact]
+        public void BarcodeReaderSendsItsCodeFromTheFirstByte()
+        {
+            var R = new RomBuilder();
+            // Writes SB and SC, then waits until SC bit 7 clears
+            void Transfer(byte SB, byte SC) => R.Emit(0x3E, SB, 0xE0, 0x01, 0x3E, SC, 0xE0, 0x02, 0xF0, 0x02, 0x07, 0x38, 0xFB);
+            R.Emit(0x21, 0x00, 0xC0, 0x06, 19);                 // 19 bytes to C000: the code, then one more
+            Transfer(0x10, 0x81);                               // handshake on our clock
+            Transfer(0x07, 0x81);                               // start the code
+            int Loop = R.Position;
+            Transfer(0x00, 0x80);                               // a byte on the reader's clock
+            R.Emit(0xF0, 0x01, 0x22, 0x05, 0x20, (byte)(Loop - R.Position - 6));   // store; DEC B; JR NZ
+            var GB = Run(R);
+            byte[] Code = new Serial().Barcode;
+            for (int i = 0; i < 18; i++)
+                Assert.Equal(Code[i], GB.Memory.Read((ushort)(0xC000 + i)));
+            Assert.Equal(0xFF, GB.Memory.Read(0xC012));         // then idle
+        }
+
+        [Fact]
         public void BootImageRunsThenHandsOverAtFF50()
         {
             var GB = TestMachine.Start();
