@@ -357,7 +357,7 @@ namespace SharpBoy.GBMachine
                         // With IME off and an enabled request already pending HALT does not halt,
                         // and the next byte is read twice (the halt bug). Otherwise stay on the
                         // opcode until an interrupt moves PC past it (IRQ.cs)
-                        if (!IME && (ThisMachine.Memory.IOHRAM[0xFF] & ThisMachine.Memory.IOHRAM[0x0F] & 0x1F) != 0)
+                        if (!IME && ThisMachine.Interrupt.Pending() != 0)
                             DoHALTBug = true;
                         else
                         {

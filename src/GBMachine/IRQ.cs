@@ -42,9 +42,7 @@ namespace SharpBoy.GBMachine
             }
 
             byte ints;
-            // IOHRAM[0xFF] holds the enable mask and IOHRAM[0x0F] the request flags; only bits 0-4
-            // set in both count, e.g. 0x05 & 0x04 gives 0x04.
-            ints = (byte)(ThisMachine.Memory.IOHRAM[0xFF] & ThisMachine.Memory.IOHRAM[0x0F] & 0x1F);
+            ints = Pending();
             if (ints != 0)
             {
                 // A pending enabled interrupt always ends HALT, even with IME off; it is then not
@@ -80,6 +78,15 @@ namespace SharpBoy.GBMachine
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// IOHRAM[0xFF] holds the enable mask and IOHRAM[0x0F] the request flags; only bits 0-4
+        /// set in both count, e.g. 0x05 &amp; 0x04 gives 0x04.
+        /// </summary>
+        public byte Pending()
+        {
+            return (byte)(ThisMachine.Memory.IOHRAM[0xFF] & ThisMachine.Memory.IOHRAM[0x0F] & 0x1F);
         }
 
         public void Request(byte Bit)
