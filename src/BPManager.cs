@@ -26,8 +26,9 @@ namespace SharpBoy
             InitializeComponent();
             // Measures one character in the list font so that owner-drawn rows fit the monospaced
             // text, replacing the fixed height of 16 set in the designer.
-            Size TextSize = extListBox1.CreateGraphics().
-                MeasureString("X", extListBox1.Font).ToSize();
+            Size TextSize;
+            using (var G = extListBox1.CreateGraphics())
+                TextSize = G.MeasureString("X", extListBox1.Font).ToSize();
             this.extListBox1.ItemHeight = TextSize.Height;
         }
 
@@ -81,7 +82,7 @@ namespace SharpBoy
                                 // Parse extra condition data
                                 int extracond = 0;
                                 // Unlike the address parse, this one throws on bad input, which
-                                // the FormatException handler below turns into the error message.
+                                // the handlers below turn into the error message.
                                 extracond = int.Parse(breakdown[2],
                                     System.Globalization.NumberStyles.AllowHexSpecifier);
                                 // Write data down
@@ -110,6 +111,7 @@ namespace SharpBoy
                                 }
                             }
                             catch (FormatException) { goto BadConditions; }
+                            catch (OverflowException) { goto BadConditions; }
                             // Built again so that Display shows the bank
                             newbreakpoint = new Breakpoint(newbreakpoint.Address, newbreakpoint.ROMBank,
                                 newbreakpoint.RAMBank, newbreakpoint.WRAMBank, newbreakpoint.VRAMBank,
@@ -209,8 +211,9 @@ namespace SharpBoy
             {
                 case Keys.Delete:
                     {
-                        // The Delete branch assumes a row is selected whenever the list has items.
-                        if (extListBox1.Items.Count > 0)
+                        // The Delete branch removes the selected row; with none selected nothing is
+                        // deleted.
+                        if (extListBox1.SelectedIndex != -1)
                         {
                             Program.GB.Breakpoints.RemoveAt(extListBox1.SelectedIndex);
                             // Selects the row above the deleted one. Deleting row 0 passes -1,
@@ -231,7 +234,7 @@ namespace SharpBoy
                                 button2.Text = "&Add";
                             }
                         }
-                        else
+                        else if (extListBox1.Items.Count == 0)
                         {
                             // With an empty list the data source is detached so that no stale rows
                             // remain.

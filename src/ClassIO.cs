@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
@@ -15,21 +16,20 @@ namespace SharpBoy
         /// <param name="Filename"></param>
         public static void Export<T>(T Object, String Filename)
         {
-            // Only IOExceptions are caught, and they are logged to the console. Serializer or
-            // access errors still reach the caller.
+            // Only IOExceptions are caught, and they are reported in the message log. Serializer
+            // or access errors still reach the caller.
             try
             {
                 // Create serializer
                 XmlSerializer Serializer = new XmlSerializer(Object.GetType());
                 
-                // Serialize to file
-                StreamWriter Stream = new StreamWriter(Filename);
-                Serializer.Serialize(Stream, Object);
-                Stream.Close();
+                // Serialize to file; the file is closed even when writing fails
+                using (StreamWriter Stream = new StreamWriter(Filename))
+                    Serializer.Serialize(Stream, Object);
             }
             catch (IOException e)
             {
-                Console.WriteLine(e.TargetSite);
+                Program.AddMessage("Could not save " + Filename + ": " + e.Message, Color.Red);
             }
         }
 

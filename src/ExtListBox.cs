@@ -143,19 +143,21 @@ namespace SharpBoy
 
 		public void DrawItem(DrawItemEventArgs e, Font font)
 		{
-			// A new font is derived per draw so each item can use its own style. Selected rows use
-			// system highlight colours and ignore the item's colours.
-			Font LBIFont = new Font(font, this.FontStyle);
-
-			if ((e.State & DrawItemState.Selected) == DrawItemState.Selected)
+			// A new font is derived per draw so each item can use its own style, and is released
+			// after it. Selected rows use system highlight colours and ignore the item's colours.
+			using (Font LBIFont = new Font(font, this.FontStyle))
+			using (SolidBrush Back = new SolidBrush(this.BackColor), Fore = new SolidBrush(this.ForeColor))
 			{
-				e.Graphics.FillRectangle(SystemBrushes.Highlight , e.Bounds);
-				e.Graphics.DrawString(this.Text, LBIFont, SystemBrushes.Window , e.Bounds.X , e.Bounds.Y );
-			}
-			else
-			{
-				e.Graphics.FillRectangle(new System.Drawing.SolidBrush(this.BackColor), e.Bounds);
-				e.Graphics.DrawString(this.Text, LBIFont, new System.Drawing.SolidBrush(this.ForeColor), e.Bounds.X, e.Bounds.Y);
+				if ((e.State & DrawItemState.Selected) == DrawItemState.Selected)
+				{
+					e.Graphics.FillRectangle(SystemBrushes.Highlight , e.Bounds);
+					e.Graphics.DrawString(this.Text, LBIFont, SystemBrushes.Window , e.Bounds.X , e.Bounds.Y );
+				}
+				else
+				{
+					e.Graphics.FillRectangle(Back, e.Bounds);
+					e.Graphics.DrawString(this.Text, LBIFont, Fore, e.Bounds.X, e.Bounds.Y);
+				}
 			}
 		}
 	}

@@ -35,7 +35,8 @@ namespace SharpBoy
             InitializeComponent();
             // The measurement replaces the designer's ItemHeight of 6, so the owner-drawn rows
             // match the font. Later row counts are computed from this value.
-            extListBox1.ItemHeight = (int)extListBox1.CreateGraphics().MeasureString("X", extListBox1.Font).Height;
+            using (var G = extListBox1.CreateGraphics())
+                extListBox1.ItemHeight = (int)G.MeasureString("X", extListBox1.Font).Height;
 
             hexEditBox1.Initialize(A => ThisMachine.Memory.Read(A), (A, V) => ThisMachine.Memory.Write(A, V));
         }

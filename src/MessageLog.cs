@@ -37,7 +37,8 @@ namespace SharpBoy
 		{
 			InitializeComponent();
 			// Added after the InitializeComponent call 
-			extListBox1.ItemHeight = (int)extListBox1.CreateGraphics().MeasureString("X", extListBox1.Font).Height;
+			using (var G = extListBox1.CreateGraphics())
+				extListBox1.ItemHeight = (int)G.MeasureString("X", extListBox1.Font).Height;
 			RefreshMessageLog();
 		}
 

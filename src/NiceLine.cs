@@ -196,7 +196,7 @@ namespace SharpBoy
                         TxtXEnd = ((this.Width - TxtWidth) / 2) + TxtWidth +  CaptionPadding;
                         break;
                     case CaptionOrizontalAlign.Right:
-                        TxtXBegin = this.Width - (this.CaptionMarginSpace * 2) - TxtWidth;
+                        TxtXBegin = this.Width - this.CaptionMarginSpace - (CaptionPadding * 2) - TxtWidth;
                         TxtXEnd = this.Width - CaptionMarginSpace;
                         break;
                     default:
@@ -209,18 +209,18 @@ namespace SharpBoy
             {
                 // The dark stroke rises one pixel at x = 0 and the light stroke turns up at the
                 // right edge. Together they close the ends of the etched look.
-                e.Graphics.DrawLines(new Pen(SystemColors.ControlDark), new Point[] { 
+                e.Graphics.DrawLines(SystemPens.ControlDark, new Point[] { 
                                                                                         new Point(0, TmpYIntOffset + 1), 
                                                                                         new Point(0, TmpYIntOffset), 
                                                                                         new Point(TxtXBegin, TmpYIntOffset) } 
                 ); // Left | Top
-                e.Graphics.DrawLines(new Pen(SystemColors.ControlDark), 
+                e.Graphics.DrawLines(SystemPens.ControlDark, 
                                                         new Point[] { new Point(TxtXEnd, TmpYIntOffset), new Point(this.Width, TmpYIntOffset) }
                 ); // Right | Top
-                e.Graphics.DrawLines(new Pen(SystemColors.ControlLightLight),
+                e.Graphics.DrawLines(SystemPens.ControlLightLight,
                                                         new Point[] { new Point(0, TmpYIntOffset + 1), new Point(TxtXBegin, TmpYIntOffset + 1) } 
                 ); //  Left| Bottom
-                e.Graphics.DrawLines(new Pen(SystemColors.ControlLightLight),
+                e.Graphics.DrawLines(SystemPens.ControlLightLight,
                                                         new Point[] { 
                                                             new Point(TxtXEnd, TmpYIntOffset + 1), 
                                                             new Point(this.Width, TmpYIntOffset + 1), 
@@ -246,19 +246,22 @@ namespace SharpBoy
 			}
             else
             {
+                // The brushes and the vertical format are released after the caption is drawn.
+                using (SolidBrush Back = new SolidBrush(BackColor), Fore = new SolidBrush(this.ForeColor))
+                using (StringFormat Vertical = new StringFormat(StringFormatFlags.DirectionVertical))
                 switch (_LineOrientation)
                 {
                     case LineOrientation.Horizontal:
                         // The BackColor fill comes first so the line does not show through the
                         // text. The text top is always y = 1, whatever the vertical alignment.
-                        e.Graphics.FillRectangle(new SolidBrush(BackColor), TxtXBegin + CaptionPadding, 1, e.Graphics.MeasureString(Caption, Font).Width, e.Graphics.MeasureString(Caption, Font).Height);
-                        e.Graphics.DrawString(this.Caption, this.Font, new SolidBrush(this.ForeColor), TxtXBegin + CaptionPadding, 1);
+                        e.Graphics.FillRectangle(Back, TxtXBegin + CaptionPadding, 1, e.Graphics.MeasureString(Caption, Font).Width, e.Graphics.MeasureString(Caption, Font).Height);
+                        e.Graphics.DrawString(this.Caption, this.Font, Fore, TxtXBegin + CaptionPadding, 1);
                         break;
                     case LineOrientation.Vertical:
                         // Width and height are swapped because DirectionVertical runs the text
                         // downward, so the caption offset is applied to y.
-                        e.Graphics.FillRectangle(new SolidBrush(BackColor), 0, TxtXBegin + CaptionPadding, e.Graphics.MeasureString(Caption, Font).Height, e.Graphics.MeasureString(Caption, Font).Width);
-                        e.Graphics.DrawString(this.Caption, this.Font, new SolidBrush(this.ForeColor), 0, TxtXBegin + CaptionPadding, new StringFormat(StringFormatFlags.DirectionVertical));
+                        e.Graphics.FillRectangle(Back, 0, TxtXBegin + CaptionPadding, e.Graphics.MeasureString(Caption, Font).Height, e.Graphics.MeasureString(Caption, Font).Width);
+                        e.Graphics.DrawString(this.Caption, this.Font, Fore, 0, TxtXBegin + CaptionPadding, Vertical);
                         break;
                     default:
                         break;

@@ -86,10 +86,10 @@ namespace SharpBoy.GBMachine
             if ((array == null) || (start >= array.Length) || ((start + length) > array.Length))
                 return;
 
-            // Steps through the range one pattern length at a time, so the last copy can spill
-            // past start + length.
+            // Steps through the range one pattern length at a time; the last copy stops at
+            // start + length.
             for (int i = start; i < start + length; i += data.Length)
-                for (int d = 0; d < data.Length; d++)
+                for (int d = 0; d < data.Length && i + d < start + length; d++)
                 {
                     // Writing beyond the array end ends the fill at that point, and earlier writes
                     // stay.

@@ -32,7 +32,7 @@ namespace SharpBoy.GBMachine
         /// <summary>
         /// Cycles needed to Mode 2
         /// </summary>
-        public static int LCD_CYCLES_MODE2 = 82;
+        public static int LCD_CYCLES_MODE2 = 81;
 
         /// <summary>
         /// Cycles needed to Mode 3

@@ -976,8 +976,8 @@ namespace SharpBoy.GBMachine
                     for (int I = 0; I < TotalRAM; I++)
                     {
                         // Banks are read back in order, with the same sizes SaveMBCRAM wrote. Each
-                        // read replaces the bank array.
-                        RAMBanks[I] = SaveRead.ReadBytes(RAMBanks[I].Length);
+                        // read fills the bank in place, so a short file leaves the rest as it was.
+                        SaveRead.Read(RAMBanks[I], 0, RAMBanks[I].Length);
                     }
 
                     SaveRead.Close();

@@ -230,6 +230,14 @@ namespace SharpBoy.Tests
             GB = TestMachine.Load(Rom.Data, "battery.gb");
             Assert.Equal(0x5A, GB.Memory.Read(0xA123));
 
+            // A shorter save fills what it holds and the whole bank stays usable
+            File.WriteAllBytes(Save, new byte[] { 0x11, 0x22 });
+            GB = TestMachine.Load(Rom.Data, "battery.gb");
+            GB.Memory.Write(0x0000, 0x0A);
+            GB.Memory.Write(0xBFFF, 0x66);
+            Assert.Equal(0x22, GB.Memory.Read(0xA001));
+            Assert.Equal(0x66, GB.Memory.Read(0xBFFF));
+
             // A clock without RAM is kept too
             File.Delete(Program.SavePath + "clock.rtc.xml");
             GB = TestMachine.Load(Banked(0x0F, 1, 0).Data, "clock.gb");
@@ -242,6 +250,17 @@ namespace SharpBoy.Tests
             GB.Memory.Write(0x4000, 0x0A);
             GB.Memory.Write(0x6000, 0x01);
             Assert.Equal(7, GB.Memory.Read(0xA000));
+
+            // A clock that can't be written (a full disk) is reported, not passed over
+            string Clock = Program.SavePath + "clock.rtc.xml";
+            File.Delete(Clock);
+            System.Diagnostics.Process.Start("ln", "-s /dev/full " + Clock).WaitForExit();
+            try
+            {
+                GB.Shutdown();
+                Assert.Contains("clock.rtc.xml", Program.Messages[Program.Messages.Count - 1].Text);
+            }
+            finally { File.Delete(Clock); }
         }
 
         [Fact]
@@ -256,6 +275,11 @@ namespace SharpBoy.Tests
             Clock(GB, 0x480 << 16 | 0xFFFF, 27);            // ERAL: 00, 10xxxxxx (16 clocks follow)
             Assert.Equal(0xFFFF, Clock(GB, 0x600 << 16, 27));
             Assert.Equal(0xFFFF, Clock(GB, 0x6FF << 16, 27));
+
+            // A fill range that is not a whole number of patterns ends where it says
+            var Part = new byte[4];
+            Part.FillPart(0, 3, (byte)1, (byte)2);
+            Assert.Equal(new byte[] { 1, 2, 1, 0 }, Part);
         }
 
         [Fact]

@@ -314,6 +314,10 @@ namespace SharpBoy.Tests
                 ((TextBox)typeof(BPManager).GetField("textBox1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(BPM)).Text = "x,4123,1A";
                 typeof(BPManager).GetMethod("button2_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(BPM, new object[] { null, null });
                 Assert.Equal("ROM1A:4123", GB.Breakpoints[3].Display);
+
+                // Delete with no row selected (the list was rebuilt by the add) deletes nothing
+                typeof(BPManager).GetMethod("extListBox1_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(BPM, new object[] { null, new KeyEventArgs(Keys.Delete) });
+                Assert.Equal(4, GB.Breakpoints.Count);
             }
             finally
             {
