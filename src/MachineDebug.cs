@@ -166,8 +166,8 @@ namespace SharpBoy
                     // The line for the current PC gets '#' in place of its first '-'. This assumes
                     // GetOpcodeDebugString always puts a '-' in the text, because IndexOf returns
                     // -1 otherwise and Remove would throw.
-                    int ToLower = Text.IndexOf("-");
-                    Text = Text.Remove(ToLower, 1).Insert(ToLower, "#");
+                    int DashIndex = Text.IndexOf("-");
+                    Text = Text.Remove(DashIndex, 1).Insert(DashIndex, "#");
                     ThisFontStyle = FontStyle.Bold;
 
                 }
@@ -300,8 +300,7 @@ namespace SharpBoy
         private void btnDisasmStep_Click(object sender, EventArgs e)
         {
             ThisMachine.BreakPaused = false;
-            // Step runs a whole frame, not a single instruction.
-            ThisMachine.RunFrame();
+            ThisMachine.Step();
             DisasmPC = ThisMachine.CPU.PC;
             UpdateDisassembler();
             UpdateCPUStatus();

@@ -432,8 +432,7 @@ namespace SharpBoy.GBMachine
                 // Loop until frame limit is reached OR a breakpoint hit
                 while (CyclesInFrame < (int)(CLOCKSPEED / VERTSYNC) && !BreakPaused)
                 {
-                    // Despite its name, each call runs one CPU step.
-                    RunFrame();
+                    Step();
                 }
                 if (!SpeedupToggle)
                     if (Setup.LimitFPS)
@@ -449,7 +448,7 @@ namespace SharpBoy.GBMachine
             }
         }
 
-        public void RunFrame()
+        public void Step()
         {
             CPUDebug.SimpleDebugPrint();
             CPU.Process();

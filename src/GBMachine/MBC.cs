@@ -562,15 +562,15 @@ namespace SharpBoy.GBMachine
                 {
                     // The previous CS and SK are kept so that the rising and falling edges below
                     // can be detected.
-                    int NewCS = MBC7Data.CS;
-                    int NewSK = MBC7Data.SK;
+                    int OldCS = MBC7Data.CS;
+                    int OldSK = MBC7Data.SK;
 
                     MBC7Data.CS = Value >> 7;
                     MBC7Data.SK = (Value >> 6) & 0x01;
 
                     // A rising CS edge finishes a pending write (state 5) and reports ready
                     // through Value = 1. In any other state it only resets the chip to idle.
-                    if ((Convert.ToBoolean(NewCS) == false) && (Convert.ToBoolean(MBC7Data.CS) == true))
+                    if ((Convert.ToBoolean(OldCS) == false) && (Convert.ToBoolean(MBC7Data.CS) == true))
                     {
                         if (MBC7Data.State == 5)
                         {
@@ -594,7 +594,7 @@ namespace SharpBoy.GBMachine
 
                     // On a rising SK edge an idle chip waits for a 1 start bit. After that, bits
                     // shift into Buffer from the low end.
-                    if ((Convert.ToBoolean(NewSK) == false) && (Convert.ToBoolean(MBC7Data.SK) == true))
+                    if ((Convert.ToBoolean(OldSK) == false) && (Convert.ToBoolean(MBC7Data.SK) == true))
                     {
                         if (MBC7Data.Idle == true)
                         {
@@ -737,7 +737,7 @@ namespace SharpBoy.GBMachine
                     }
 
                     // Read 1 bit out
-                    if ((Convert.ToBoolean(NewSK) == true) && (Convert.ToBoolean(MBC7Data.SK) == false))
+                    if ((Convert.ToBoolean(OldSK) == true) && (Convert.ToBoolean(MBC7Data.SK) == false))
                     {
                         if (MBC7Data.State == 4)
                         {

@@ -30,7 +30,7 @@ namespace SharpBoy.Tests
         static int StepAt(ushort Address)
         {
             TestMachine.RunTo(Address);
-            Program.GB.RunFrame();
+            Program.GB.Step();
             return Program.GB.CPU.RealCycle;
         }
 
@@ -119,7 +119,7 @@ namespace SharpBoy.Tests
             for (int i = 0; i < Path.Length; i += 2)
             {
                 Assert.Equal(Path[i], GB.CPU.PC);
-                GB.RunFrame();
+                GB.Step();
                 Assert.Equal(Path[i + 1], GB.CPU.RealCycle);
             }
             Assert.Equal(0xFFFE, GB.CPU.SP);
@@ -169,7 +169,7 @@ namespace SharpBoy.Tests
             // The interrupt came one instruction after EI
             Assert.Equal(1, GB.CPU.DE.L);
             Assert.Equal(1, GB.CPU.BC.L);
-            GB.RunFrame();
+            GB.Step();
             Assert.True(GB.CPU.HALT);
             Assert.Equal(HaltAt, GB.CPU.PC);
             Assert.Equal(4, StepAt(HaltAt));
@@ -195,8 +195,8 @@ namespace SharpBoy.Tests
             TestMachine.RunTo(HaltAt);
             Assert.Equal(0xE4, GB.Memory.Read(0xC000));
             // IF's bits 5-7 read as 1 but wake nothing
-            GB.RunFrame();
-            GB.RunFrame();
+            GB.Step();
+            GB.Step();
             Assert.True(GB.CPU.HALT);
             Assert.Equal(HaltAt, GB.CPU.PC);
         }
@@ -292,7 +292,7 @@ namespace SharpBoy.Tests
                 Assert.Equal(0, GB.CPU.BC.H);
                 // Step, as the debugger does
                 GB.BreakPaused = false;
-                GB.RunFrame();
+                GB.Step();
                 Assert.Equal(1, GB.CPU.BC.H);
                 Assert.Equal(0x153, GB.CPU.PC);
                 Assert.False(GB.BreakPaused);

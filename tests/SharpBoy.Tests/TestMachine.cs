@@ -53,7 +53,7 @@ namespace SharpBoy.Tests
             for (int i = 0; i < MaxSteps; i++)
             {
                 if (Program.GB.CPU.PC == Address) return;
-                Program.GB.RunFrame();
+                Program.GB.Step();
             }
             throw new Exception("PC never reached " + Address.ToString("X4") + ", now " + Program.GB.CPU.PC.ToString("X4"));
         }
