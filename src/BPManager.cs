@@ -45,10 +45,9 @@ namespace SharpBoy
             if (textBox1.Text != String.Empty)
             {
                 // [0] == Condition String, [1] == Address to Affect, [2, optional] == Extra Condition Data
-                string[] breakdown;
                 // Lower-casing first lets "R", "W" and "X" count as flags, and lets upper-case hex
                 // digits pass through the parse unchanged.
-                breakdown = textBox1.Text.ToLower().Split(',');
+                string[] breakdown = textBox1.Text.ToLower().Split(',');
                 if (breakdown.Length == 2 || breakdown.Length == 3)
                 {
                     // Parse address
@@ -80,10 +79,9 @@ namespace SharpBoy
                             try
                             {
                                 // Parse extra condition data
-                                int extracond = 0;
                                 // Unlike the address parse, this one throws on bad input, which
                                 // the handlers below turn into the error message.
-                                extracond = int.Parse(breakdown[2],
+                                int extracond = int.Parse(breakdown[2],
                                     System.Globalization.NumberStyles.AllowHexSpecifier);
                                 // Write data down
                                 if (newbreakpoint.Address >= 0x4000 &&

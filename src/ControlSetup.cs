@@ -20,7 +20,7 @@ namespace SharpBoy
         // Row captions; without the spaces they are the InputStruct field names
         private static string[] KeyNames = { "B", "A", "Start", "Select", "Up", "Down", "Left", "Right",
                                              "Tilt Up", "Tilt Down", "Tilt Left", "Tilt Right", "Speed" };
-        private Button[] KeyButtons = new Button[13];
+        private Button[] KeyButtons = new Button[KeyNames.Length];
         // The bindings being edited, boxed so that a field can be set by name
         private object Input;
         // Row waiting for its new key, or -1

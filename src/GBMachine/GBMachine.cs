@@ -33,7 +33,7 @@ namespace SharpBoy.GBMachine
         public static float VERTSYNC = 59.73f;
 
         /// <summary>
-        /// Not used by the code shown here.
+        /// Not used.
         /// </summary>
         public static int CyclesToRun = 0;
         public int CyclesInFrame;

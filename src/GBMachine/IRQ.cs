@@ -41,9 +41,7 @@ namespace SharpBoy.GBMachine
                 return;
             }
 
-            byte ints;
-            ints = Pending();
-            if (ints != 0)
+            if (Pending() != 0)
             {
                 // A pending enabled interrupt always ends HALT, even with IME off; it is then not
                 // serviced.
@@ -91,12 +89,12 @@ namespace SharpBoy.GBMachine
 
         public void Request(byte Bit)
         {
-            if (Bit == 2)
+            if (Bit == INT_STAT)
             {
                 // A display-status request is dropped when IRQLine already equals the current line
-                // in IOHRAM[0x44], so each line raises it at most once.
-                if (ThisMachine.LCDC.IRQLine == ThisMachine.Memory.IOHRAM[0x44]) return;
-                ThisMachine.LCDC.IRQLine = ThisMachine.Memory.IOHRAM[0x44];
+                // LY, so each line raises it at most once.
+                if (ThisMachine.LCDC.IRQLine == ThisMachine.Memory.IOHRAM[Memory.REG_LY]) return;
+                ThisMachine.LCDC.IRQLine = ThisMachine.Memory.IOHRAM[Memory.REG_LY];
             }
             ThisMachine.Memory.IOHRAM[0x0F] |= Bit;
         }

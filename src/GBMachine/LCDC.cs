@@ -48,14 +48,14 @@ namespace SharpBoy.GBMachine
         /// </summary>
         public enum LCDCBits : byte
         {
-            LCD_OPERATION = (byte)128, //  Bit 7 - LCD Operation        (0=Off, 1=On)
-            WND_MAP_SELECT = (byte)64, //  Bit 6 - Window Tile Map Display Select (0=9800-9BFF, 1=9C00-9FFF)
-            WND_DISPLAY = (byte)32,    //  Bit 5 - Window Display        (0=Off, 1=On)
-            BGWND_TILE_SELECT = (byte)16, // Bit 4 - BG & Window Tile Data Select (0=8800-97FF, 1=8000-8FFF)
-            BG_MAP_SELECT = (byte)8,   //  Bit 3 - BG Tile Map Display Select    (0=9800-9BFF, 1=9C00-9FFF)
-            OBJ_SIZE = (byte)4,        //  Bit 2 - OBJ (Sprite) Size     (0=8x8, 1=8x16)
-            OBJ_DISPLAY = (byte)2,     //  Bit 1 - OBJ (Sprite) Display     (0=Off, 1=On)
-            BGND_DISPLAY = (byte)1,    //  Bit 0 - BG/WND Display        (0=Off, 1=On)
+            LCD_OPERATION = 128, //  Bit 7 - LCD Operation        (0=Off, 1=On)
+            WND_MAP_SELECT = 64, //  Bit 6 - Window Tile Map Display Select (0=9800-9BFF, 1=9C00-9FFF)
+            WND_DISPLAY = 32,    //  Bit 5 - Window Display        (0=Off, 1=On)
+            BGWND_TILE_SELECT = 16, // Bit 4 - BG & Window Tile Data Select (0=8800-97FF, 1=8000-8FFF)
+            BG_MAP_SELECT = 8,   //  Bit 3 - BG Tile Map Display Select    (0=9800-9BFF, 1=9C00-9FFF)
+            OBJ_SIZE = 4,        //  Bit 2 - OBJ (Sprite) Size     (0=8x8, 1=8x16)
+            OBJ_DISPLAY = 2,     //  Bit 1 - OBJ (Sprite) Display     (0=Off, 1=On)
+            BGND_DISPLAY = 1,    //  Bit 0 - BG/WND Display        (0=Off, 1=On)
         }
 
         #endregion
@@ -242,8 +242,8 @@ namespace SharpBoy.GBMachine
 
                                 // After V-Blank, a joypad interrupt is requested for the selected
                                 // button group if any key of that group is down in KeysDown.
-                                if (((byte)(ThisMachine.Memory.IOHRAM[Memory.REG_JOYPAD] & 0x10) == (byte)(0x10)) ||
-                                    ((ThisMachine.Memory.IOHRAM[0x00] & 0x30) == 0x00))
+                                if (((ThisMachine.Memory.IOHRAM[Memory.REG_JOYPAD] & 0x10) == 0x10) ||
+                                    ((ThisMachine.Memory.IOHRAM[Memory.REG_JOYPAD] & 0x30) == 0x00))
                                 {
                                     if (ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.Select] ||
                                       ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.Start] ||
@@ -251,7 +251,7 @@ namespace SharpBoy.GBMachine
                                       ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.A])
                                         ThisMachine.Interrupt.Request(Interrupt.INT_JOYPAD);
                                 }
-                                if (((byte)(ThisMachine.Memory.IOHRAM[Memory.REG_JOYPAD] & 0x20) == (byte)(0x20)) ||
+                                if (((ThisMachine.Memory.IOHRAM[Memory.REG_JOYPAD] & 0x20) == 0x20) ||
                                     ((ThisMachine.Memory.IOHRAM[Memory.REG_JOYPAD] & 0x30) == 0x00))
                                 {
                                     if (ThisMachine.KeysDown[(int)ThisMachine.Setup.Input.Up] ||
@@ -426,7 +426,7 @@ namespace SharpBoy.GBMachine
         /// <returns>LCD Mode</returns>
         public int GetLCDMode()
         {
-            return (int)(ThisMachine.Memory.IOHRAM[Memory.REG_STAT] & 0x03);
+            return ThisMachine.Memory.IOHRAM[Memory.REG_STAT] & 0x03;
         }
 
         /// <summary>

@@ -471,7 +471,7 @@ namespace SharpBoy.GBMachine
                     // This runs only when bit 7 changes, so rewriting the same on/off state has no
                     // effect. IsDisplayOn still reads the old register value here, because the new
                     // value is only stored at the end of this case.
-                    if (Convert.ToBoolean(IOHRAM[0x40] & 0x80 ^ Value & 0x80))
+                    if (Convert.ToBoolean(IOHRAM[REG_LCDC] & 0x80 ^ Value & 0x80))
                     { // Display on/off
                         if (!ThisMachine.LCDC.IsDisplayOn())
                         {
@@ -479,23 +479,23 @@ namespace SharpBoy.GBMachine
                             ThisMachine.LCDC.LCDCycles = LCDC.LCD_CYCLES_MODE2 + 12 + 256;
                             ThisMachine.LCDC.SkipFrame = ThisMachine.IsGBC ? 1 : 4;
                             ThisMachine.LCDC.SetLCDMode(2);
-                            IOHRAM[0x44] = 0xFF;
+                            IOHRAM[REG_LY] = 0xFF;
                         }
                         else
                         {
                             ThisMachine.LCDC.OffCounter = LCDC.LCD_CYCLES_MODE1;
                             ThisMachine.LCDC.SetLCDMode(1);
                             ThisMachine.LCDC.ScreenClear = true;
-                            IOHRAM[0x41] &= 0xFC;
-                            IOHRAM[0x44] = 0xFF;
+                            IOHRAM[REG_STAT] &= 0xFC;
+                            IOHRAM[REG_LY] = 0xFF;
                         }
                     }
                     // Window on
-                    if (!Convert.ToBoolean(IOHRAM[0x40] & 0x20) && Convert.ToBoolean(Value & 0x20))
+                    if (!Convert.ToBoolean(IOHRAM[REG_LCDC] & 0x20) && Convert.ToBoolean(Value & 0x20))
                     {
                         // Turning the window on mid-frame, after its start line has passed, pushes
                         // WindowLine past MAX_LY. This skips the window for the rest of the frame.
-                        if (ThisMachine.LCDC.WindowLine == -1 && IOHRAM[0x44] > IOHRAM[0x4A] && IOHRAM[0x44] < LCDC.SCR_LY)
+                        if (ThisMachine.LCDC.WindowLine == -1 && IOHRAM[REG_LY] > IOHRAM[REG_WINY] && IOHRAM[REG_LY] < LCDC.SCR_LY)
                         {
                             ThisMachine.LCDC.WindowLine = LCDC.MAX_LY + 1;
                         }
@@ -510,8 +510,8 @@ namespace SharpBoy.GBMachine
 
                     // On monochrome hardware, writing STAT during vblank with the display on
                     // raises a STAT interrupt.
-                    if (!ThisMachine.IsGBC && ThisMachine.LCDC.IsDisplayOn() && ThisMachine.LCDC.GetLCDMode() == 1 && IOHRAM[0x44] != 0xFF)
-                        ThisMachine.Interrupt.Request(2);      // LCD Stat (On request trigger when disabled && on GBA)
+                    if (!ThisMachine.IsGBC && ThisMachine.LCDC.IsDisplayOn() && ThisMachine.LCDC.GetLCDMode() == 1 && IOHRAM[REG_LY] != 0xFF)
+                        ThisMachine.Interrupt.Request(Interrupt.INT_STAT);      // LCD Stat (On request trigger when disabled && on GBA)
                     break;
                 case 0xFF42:
                 case 0xFF43:
@@ -528,8 +528,8 @@ namespace SharpBoy.GBMachine
                             ThisMachine.LCDC.HandleLYCoincidence();
                         }
 
-                        if (Machine.TestBit(IOHRAM[0x41], 6) && Machine.TestBit(IOHRAM[0x41], 2))       // LYC-LY Coincidence & trigger ?
-                            ThisMachine.Interrupt.Request(2);
+                        if (Machine.TestBit(IOHRAM[REG_STAT], (int)stat_enable.ENABLE_LYC) && Machine.TestBit(IOHRAM[REG_STAT], (int)stat_enable.MATCH_FLAG))       // LYC-LY Coincidence & trigger ?
+                            ThisMachine.Interrupt.Request(Interrupt.INT_STAT);
                     }
                     break;
                 case 0xFF46:                        // DMA Handling
@@ -615,7 +615,7 @@ namespace SharpBoy.GBMachine
                     {
                         break;
                     }
-                    ThisMachine.Gfx.ActiveVRAM = (byte)(Value & 0x01);
+                    ThisMachine.Gfx.ActiveVRAM = Value & 0x01;
                     IOHRAM[Address & 0xFF] = (byte)(Value & 0x01);
                     break;
                 case 0xFF51:                    // HDMA1

@@ -102,11 +102,7 @@ namespace SharpBoy.GBMachine
                     SerialCycles -= Cycles;
                     if (SerialCycles <= 0)
                     {
-                        Byte Data = 0;
-
-                        Data = SerialFunc(0);
-
-                        ThisMachine.Memory.IOHRAM[0x01] = Data;
+                        ThisMachine.Memory.IOHRAM[0x01] = SerialFunc(0);
                         SerialCycles = 0;
 
                         ThisMachine.Memory.IOHRAM[0x02] &= 0x7F;
@@ -117,7 +113,7 @@ namespace SharpBoy.GBMachine
                     }
                 }
                 // External clock
-                else if (DeviceConnected != 0 && ExternalClock != 0)
+                else if (DeviceConnected != DEVICE_NONE && ExternalClock != 0)
                 {
                     SerialCycles -= Cycles;
 

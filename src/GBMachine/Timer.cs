@@ -19,8 +19,7 @@ namespace SharpBoy.GBMachine
         public Timer(Machine NewMachine)
         {
             ThisMachine = NewMachine;
-            // Starting period of 1024 cycles per timer tick. Nothing shown here reads register 07
-            // to change it.
+            // Starting period of 1024 cycles per timer tick, until register 07 is written.
             CurrentClock = 1024;
             TimerCycles = 0;
             DividerCycles = 0;
