@@ -564,7 +564,7 @@ namespace SharpBoy.GBMachine
                     case 0:
                     case 1:
                     case 2:
-                        if (new[] { thisbreak.OnRead, thisbreak.OnWrite, thisbreak.OnExec }[Type] && thisbreak.Address == Address && thisbreak.IsActive)
+                        if ((Type == 0 ? thisbreak.OnRead : Type == 1 ? thisbreak.OnWrite : thisbreak.OnExec) && thisbreak.Address == Address && thisbreak.IsActive)
                         {
                             if (thisbreak.ROMBank == -1 || (thisbreak.ROMBank == MBC.ActiveROM))
                             {
